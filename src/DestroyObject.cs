@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Destroys the assigned object when clicked.
+/// </summary>
+public class DestroyObject : MonoBehaviour
+{
+
+    public Object obj;
+
+    void MouseDown()
+    {
+        DestroyObject.Destroy(obj);
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+using Sfs2X.Entities.Data;
+
+public class Revanch : MonoBehaviour {
+
+	public Button button;
+
+	public bool isPushed;
+
+	/// <summary>
+	/// Sends the rematch request to the server once, then counts it locally.
+	/// </summary>
+	void MouseDown()
+	{		
+		if (!isPushed)
+		{
+			SFSObject sFSObject = new SFSObject();
+			sFSObject.PutUtfString("CMD", "Revanch");
+			Net.AddSystemData(sFSObject);		    		
+
+			EndLevel.Instance.Revanch();
+			isPushed = true;
+		}
+	}
+    
+	void Start () {
+	
+	}
+	
+	void Update () {
+		// Disables the button each frame when the player cannot pay another bid or has already
+		// asked.
+		if (Stats.coins < Session.bidCoins || Stats.energy < Session.bidEnergy || isPushed)
+		{
+			button.isDisable = true;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TeamTab : MonoBehaviour {
+	public Image teamImage;
+	/// <summary>
+	/// Static and shared by every TeamTab, so the sprite is reloaded only when selectedTeam differs
+	/// from it.
+	/// </summary>
+	public static string oldTeam;
+
+	void Update () {
+		string team = Prefs.GetString("selectedTeam");
+		if (oldTeam != team){
+			teamImage.sprite = SkinCache.instance.GetSkin(team);
+			oldTeam = team;
+		}
+	}
+}
