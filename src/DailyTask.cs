@@ -310,10 +310,10 @@ public class DailyTask : MonoBehaviour
 			int @int = Prefs.GetInt("templateTaskCount");
 			int int2 = Prefs.GetInt("templateTaskLevel");
 			int int3 = Prefs.GetInt("templateTaskBonusCount");
-			string string2 = Prefs.GetString("templateTaskBonusType");
+			string string4 = Prefs.GetString("templateTaskBonusType");
 			string string3 = Prefs.GetString("templateTaskGetBonus");
 			Template.eType type = (Template.eType)Enum.Parse(typeof(Template.eType), @string2);
-			Template.Bonus.eType bonus_eType = (Template.Bonus.eType)Enum.Parse(typeof(Template.Bonus.eType), string2);
+			Template.Bonus.eType bonus_eType = (Template.Bonus.eType)Enum.Parse(typeof(Template.Bonus.eType), string4);
 			bool flag = bool.Parse(string3);
 			template = new Template(type, @int, int2, new Template.Bonus(bonus_eType, int3));
 			template.isGetBonus = flag;

@@ -10,6 +10,6 @@ public class DestroyObject : MonoBehaviour
 
     void MouseDown()
     {
-        DestroyObject.Destroy(obj);
+        Destroy(obj);
     }
 }

@@ -98,7 +98,7 @@ public class Net:MonoBehaviour {
 	
 	
 	// в события посылается id объекта и его данные
-	public static void AddData(string id, SFSObject package) {
+	public static void AddData(string id, ISFSObject package) {
 		if (instance != null && instance.isInit) {
 			ActionData ni = new ActionData();
 			
@@ -114,7 +114,7 @@ public class Net:MonoBehaviour {
 	
 	
 	// в события посылаются системные данные
-	public static void AddSystemData(SFSObject package) {
+	public static void AddSystemData(ISFSObject package) {
 		ActionData ni = new ActionData();
 		
 		ni.time = Tools.GetMilliSeconds();

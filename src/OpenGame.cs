@@ -20,7 +20,7 @@ public class OpenGame : MonoBehaviour {
 	public Text entryText;
 	public Text energyText;
 	public Text onlineText;
-	public Button button;
+	public UnityEngine.UI.Button button;
 	public GameObject offlineObj;
 	public bool isOnlineMode;
 	public bool isManualConfig;

@@ -12,4 +12,5 @@ public enum RoomStatus
 	Connecting,
 	Active,
 	Refuse,
+	UnInited,
 }

@@ -1,0 +1,78 @@
+// Stand-in for the SmartFox client library: users, rooms and invitations as the events carry them.
+using Sfs2X.Entities.Data;
+
+namespace Sfs2X.Entities
+{
+	public interface User
+	{
+		int Id { get; }
+		string Name { get; }
+	}
+
+	public class SFSUser : User
+	{
+		public int Id { get; private set; }
+		public string Name { get; private set; }
+
+		public SFSUser(int id, string name)
+		{
+			Id = id;
+			Name = name;
+		}
+	}
+
+	public interface Room
+	{
+		int Id { get; }
+		string Name { get; }
+	}
+
+	public class SFSRoom : Room
+	{
+		public int Id { get; private set; }
+		public string Name { get; private set; }
+
+		public SFSRoom(int id, string name)
+		{
+			Id = id;
+			Name = name;
+		}
+	}
+}
+
+namespace Sfs2X.Entities.Invitation
+{
+	public enum InvitationReply
+	{
+		ACCEPT = 0,
+		REFUSE = 1,
+		EXPIRED = 0xFF
+	}
+
+	public interface Invitation
+	{
+		int Id { get; }
+		Sfs2X.Entities.User Inviter { get; }
+		Sfs2X.Entities.User Invitee { get; }
+		int SecondsForAnswer { get; }
+		ISFSObject Params { get; }
+	}
+
+	public class SFSInvitation : Invitation
+	{
+		public int Id { get; private set; }
+		public Sfs2X.Entities.User Inviter { get; private set; }
+		public Sfs2X.Entities.User Invitee { get; private set; }
+		public int SecondsForAnswer { get; private set; }
+		public ISFSObject Params { get; private set; }
+
+		public SFSInvitation(int id, Sfs2X.Entities.User inviter, Sfs2X.Entities.User invitee, int secondsForAnswer, ISFSObject parameters)
+		{
+			Id = id;
+			Inviter = inviter;
+			Invitee = invitee;
+			SecondsForAnswer = secondsForAnswer;
+			Params = parameters ?? new SFSObject();
+		}
+	}
+}
