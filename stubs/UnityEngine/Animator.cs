@@ -8,7 +8,8 @@ namespace UnityEngine
 		struct Due { public Animator animator; public float time; public string method; }
 
 		static readonly List<Due> due = new List<Due>();
-		readonly List<(string trigger, float seconds, string method)> events = new List<(string, float, string)>();
+		// Kept with the clips, so Instantiate gives a clone the same events.
+		[SerializeField] List<(string trigger, float seconds, string method)> events = new List<(string, float, string)>();
 
 		public float speed = 1f;
 		// Host/test member: every trigger set so far, in order.

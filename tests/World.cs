@@ -1,0 +1,91 @@
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+/// <summary>
+/// What the tests share: a fresh engine and data folder, the host's typed commands run on fixed 0.02 s
+/// steps, and one server stand-in in-process (HTTP on 8080, where the scripts look for avatars).
+/// </summary>
+public static class World
+{
+	static bool registered;
+	static FoxServer.Server server;
+
+	/// <summary>
+	/// What the scripts and the engine printed since the last Fresh (a script's exception among it).
+	/// </summary>
+	public static StringWriter Log = new StringWriter();
+
+	[ModuleInitializer]
+	internal static void Init()
+	{
+		PlayerPrefs.Folder = NewFolder();
+		Program.FixedStep = 0.02f;
+		System.Console.SetOut(TextWriter.Synchronized(new LogWriter()));
+	}
+
+	class LogWriter : StringWriter
+	{
+		public override void Write(char value) { Log.Write(value); }
+		public override void Write(string value) { Log.Write(value); }
+		public override void WriteLine(string value) { Log.WriteLine(value); }
+	}
+
+	public static string NewFolder()
+	{
+		return Directory.CreateTempSubdirectory("hockey").FullName;
+	}
+
+	public static FoxServer.Server Server
+	{
+		get
+		{
+			if (server == null)
+			{
+				server = new FoxServer.Server(0, 8080, "1");
+				server.Start();
+			}
+			return server;
+		}
+	}
+
+	/// <summary>
+	/// A new start of the game: no objects, an empty data folder (or the one given), Fox pointed at the
+	/// in-process server.
+	/// </summary>
+	public static void Fresh(string data = null)
+	{
+		EngineLoop.Reset();
+		Log.GetStringBuilder().Clear();
+		PlayerPrefs.Folder = data ?? NewFolder();
+		if (!registered)
+		{
+			Scenes.RegisterAll();
+			registered = true;
+		}
+		Fox.Instance.server = Program.Server;
+		Fox.Instance.zone = Program.Zone;
+		Fox.Instance.port = Server.Port;
+	}
+
+	/// <summary>
+	/// Typed commands, as the host takes them: scene, click, drag, type, wait.
+	/// </summary>
+	public static void Do(params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			Program.Run(c);
+		}
+	}
+
+	/// <summary>
+	/// The text of a UI Text or TextMesh found by name or path.
+	/// </summary>
+	public static string Text(string nameOrPath)
+	{
+		GameObject go = Program.Find(nameOrPath);
+		UnityEngine.UI.Text t = go.GetComponent<UnityEngine.UI.Text>();
+		return t != null ? t.text : go.GetComponent<TextMesh>().text;
+	}
+}
