@@ -34,12 +34,14 @@ public static class Program
 	{
 		Console.OutputEncoding = Encoding.UTF8;
 		string data = "data", scene = "Loader";
+		int port = 9933;
 		for (int i = 0; i < args.Length; i++)
 		{
 			string value = i + 1 < args.Length ? args[i + 1] : null;
 			switch (args[i])
 			{
 				case "--server": Server = value; break;
+				case "--port": port = int.Parse(value); break;
 				case "--data": data = value; break;
 				case "--scene": scene = value; break;
 				case "--google": StandInSettings.GooglePlayer = value; break;
@@ -47,7 +49,7 @@ public static class Program
 				case "--width": Screen.width = int.Parse(value); break;
 				case "--height": Screen.height = int.Parse(value); break;
 				default:
-					Console.Error.WriteLine("usage: [--server HOST] [--data DIR] [--scene NAME] [--google \"id|name|photo.png\"] [--facebook \"id|name|photo.png\"] [--width W --height H]");
+					Console.Error.WriteLine("usage: [--server HOST] [--port PORT] [--data DIR] [--scene NAME] [--google \"id|name|photo.png\"] [--facebook \"id|name|photo.png\"] [--width W --height H]");
 					return 2;
 			}
 			if (value == null)
@@ -61,6 +63,7 @@ public static class Program
 		PlayerPrefs.Folder = data;
 		Fox.Instance.server = Server;
 		Fox.Instance.zone = Zone;
+		Fox.Instance.port = port;
 		Scenes.RegisterAll();
 		SceneManager.LoadScene(scene);
 		Frame();
@@ -209,7 +212,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// A UI button is clicked through onClick; a sprite button by pressing the mouse over it for one
+	/// A UI button is clicked through onClick, a toggle flips; a sprite button by pressing the mouse over it for one
 	/// frame, then the frames run on while its push animation ends and sends MouseDown.
 	/// </summary>
 	static void Click(GameObject go)
@@ -218,6 +221,13 @@ public static class Program
 		if (ui != null)
 		{
 			ui.Click();
+			Frame();
+			return;
+		}
+		UnityEngine.UI.Toggle toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+		if (toggle != null)
+		{
+			toggle.Click();
 			Frame();
 			return;
 		}

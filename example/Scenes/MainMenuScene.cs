@@ -181,6 +181,7 @@ public static class MainMenuScene
 		Scenes.Label("ChangeNameLabel", global::Build.UIButton("ChangeNameButton", settings, change.changeName, 0, 0).gameObject, "Сменить имя");
 		SoundSettings sound = global::Build.Add<SoundSettings>("SoundToggle", settings, 0, -0.4f);
 		sound.toogle = sound.gameObject.AddComponent<Toggle>();
+		sound.toogle.onValueChanged.AddListener(sound.MouseDown);
 		Scenes.Label("SoundLabel", sound.gameObject, "Звук");
 	}
 

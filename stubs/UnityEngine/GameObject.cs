@@ -217,9 +217,9 @@ namespace UnityEngine
 		}
 
 		// Copies what the engine would serialize: public and [SerializeField] fields, not delegates or [NonSerialized].
-		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			for (Type t = from.GetType(); t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialized = f.IsPublic || f.GetCustomAttributes(false).Any(a => a.GetType().Name == "SerializeField");
@@ -233,6 +233,14 @@ namespace UnityEngine
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object c) ? c : value;
 			if (value is UnityEngine.Events.UnityEvent e) return e.CloneRemapped(map);
+			// A [Serializable] class of the scripts is a value of its component: each clone gets its own copy.
+			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false)
+				&& value.GetType().Assembly != typeof(object).Assembly && !(value is IList))
+			{
+				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
+				CopyFields(value, copy, map);
+				return copy;
+			}
 			if (value is Array arr)
 			{
 				Array copy = (Array)arr.Clone();

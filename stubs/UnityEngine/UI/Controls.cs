@@ -20,6 +20,17 @@ namespace UnityEngine.UI
 	public class Toggle : MonoBehaviour
 	{
 		public bool isOn;
+		public UnityEvent onValueChanged = new UnityEvent();
+
+		/// <summary>Stand-in member for the host and tests: a click flips the toggle, then its listeners hear it.</summary>
+		public void Click()
+		{
+			if (enabled && gameObject.activeInHierarchy)
+			{
+				isOn = !isOn;
+				onValueChanged.Invoke();
+			}
+		}
 	}
 
 	public class InputField : MonoBehaviour
