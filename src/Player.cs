@@ -201,8 +201,8 @@ public class Player : MonoBehaviour
             {
                 Vector3 senPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-                // Subtracting 90 points the sight sprite's up axis at the cursor; a reverse shot
-                // turns it round by 180.
+                // Subtracting 90 points the sight sprite's up axis along the shot, away from the
+                // cursor; a reverse shot turns it round by 180.
                 float angle = Tools.Angle2(transform.position, senPos, 1) - 90;
                 if (isRevertShot)
                 {

@@ -78,13 +78,14 @@ public static class Tools
 	}
 
 	/// <summary>
-	/// Direction from one point to another in degrees: type 1 counts from +x towards +y, type 0
+	/// Direction in degrees in which the first point lies as seen from the second (Player aims its
+	/// sight and shot from the cursor through the piece): type 1 counts from +x towards +y, type 0
 	/// from +y towards +x (the inverse of Angle2Vector).
 	/// </summary>
 	public static float Angle2(Vector3 from, Vector3 to, int type)
 	{
-		float dx = to.x - from.x;
-		float dy = to.y - from.y;
+		float dx = from.x - to.x;
+		float dy = from.y - to.y;
 		if (type == 0)
 		{
 			return Mathf.Atan2(dx, dy) * Mathf.Rad2Deg;

@@ -158,7 +158,8 @@ public static class GameScene
 		player.type = type;
 		player.shaiba = puck;
 		player.touchMenu = menu;
-		player.curveForce = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.3f, 0.1f), new Keyframe(0.7f, 0.5f), new Keyframe(1, 0.8f));
+		// Near zero for the shortest drags, so that their impulse falls under Player's short-flick boost.
+		player.curveForce = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.35f, 0.01f), new Keyframe(0.7f, 0.5f), new Keyframe(1, 0.8f));
 		player.gradientColorPricel = new Gradient();
 		player.gradientColorPricel.SetKeys(
 			new GradientColorKey[] { new GradientColorKey(new Color(1, 1, 1, 1), 0), new GradientColorKey(new Color(1, 0.9f, 0, 1), 0.5f), new GradientColorKey(new Color(1, 0, 0, 1), 1) },
