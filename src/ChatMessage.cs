@@ -28,6 +28,7 @@ public class ChatMessage : MonoBehaviour {
     private void Start()
     {
         // The photo is requested in Start, so login must already be assigned by then.
+        PhotoCache.OnGetPhoto += OnGetPhoto;
         PhotoCache.ImageWWW(login, playerPhoto, 0.7f);
         if (isAnim)
         {
