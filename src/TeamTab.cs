@@ -4,10 +4,9 @@ using UnityEngine.UI;
 public class TeamTab : MonoBehaviour {
 	public Image teamImage;
 	/// <summary>
-	/// Static and shared by every TeamTab, so the sprite is reloaded only when selectedTeam differs
-	/// from it.
+	/// The team last drawn, so the sprite is reloaded only when selectedTeam differs from it.
 	/// </summary>
-	public static string oldTeam;
+	public string oldTeam;
 
 	void Update () {
 		string team = Prefs.GetString("selectedTeam");

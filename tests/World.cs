@@ -21,6 +21,8 @@ public static class World
 	{
 		PlayerPrefs.Folder = NewFolder();
 		Program.FixedStep = 0.02f;
+		// HTTP, the server and its answers run on pool threads: enough of them from the start.
+		System.Threading.ThreadPool.SetMinThreads(32, 32);
 		System.Console.SetOut(TextWriter.Synchronized(new LogWriter()));
 	}
 
@@ -44,6 +46,26 @@ public static class World
 			{
 				server = new FoxServer.Server(0, 8080, "1");
 				server.Start();
+				// The first HTTP request of a process is slow (hundreds of ms); made here, it holds up no scene.
+				WWW warm = new WWW("http://" + Program.Server + ":" + server.HttpPort + "/version");
+				while (!warm.isDone) System.Threading.Thread.Sleep(1);
+				// So are the first connection and sign-up (near a second): one here too.
+				Sfs2X.SmartFox sfs = new Sfs2X.SmartFox();
+				bool signedUp = false;
+				sfs.AddEventListener(Sfs2X.Core.SFSEvent.CONNECTION, e =>
+				{
+					Sfs2X.Entities.Data.SFSObject reg = new Sfs2X.Entities.Data.SFSObject();
+					reg.PutUtfString("evt", "reg");
+					sfs.Send(new Sfs2X.Requests.LoginRequest(string.Empty, string.Empty, Program.Zone, reg));
+				});
+				sfs.AddEventListener(Sfs2X.Core.SFSEvent.LOGIN, e => signedUp = true);
+				sfs.Connect(new Sfs2X.Util.ConfigData { Host = Program.Server, Port = server.Port, Zone = Program.Zone });
+				while (!signedUp)
+				{
+					sfs.ProcessEvents();
+					System.Threading.Thread.Sleep(1);
+				}
+				sfs.Disconnect();
 			}
 			return server;
 		}
@@ -75,6 +97,16 @@ public static class World
 	{
 		foreach (string c in commands)
 		{
+			// Answers of the server and of HTTP come in real time: each step of a wait leaves them a millisecond.
+			if (c.StartsWith("wait "))
+			{
+				for (int i = (int)System.Math.Round(float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture) / Program.FixedStep); i > 0; i--)
+				{
+					EngineLoop.Step(Program.FixedStep);
+					System.Threading.Thread.Sleep(1);
+				}
+				continue;
+			}
 			Program.Run(c);
 		}
 	}

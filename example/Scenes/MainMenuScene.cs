@@ -57,6 +57,8 @@ public static class MainMenuScene
 		global::Build.Image("EnergyIcon", energy.gameObject, -0.8f, 0);
 		energy.energyText = global::Build.Text("Energy", energy.gameObject, "0");
 		energy.time = global::Build.Text("EnergyTime", energy.gameObject, "", 0, -0.4f);
+		// No count drawn yet, so the first Update draws "n/max" even for 0.
+		energy.energy = -1;
 
 		TeamTab team = global::Build.Add<TeamTab>("TeamTab", canvas, -2, 4.3f);
 		team.teamImage = global::Build.Image("TeamImage", team.gameObject);
@@ -119,10 +121,12 @@ public static class MainMenuScene
 		panel.tutorial = global::Build.Obj("Tutorial", panel.gameObject);
 		panel.tutorial.SetActive(false);
 
-		// Below level 2 it starts the blitz card's match; from level 2 it opens its scene.
+		// Below level 2 it starts the blitz card's match (OpenGame configures it); from level 2 it opens its
+		// scene with no match configured, so that is the menu again, where the player picks a card.
 		Play1On1Level play = Scenes.ButtonWith<Play1On1Level>("PlayOneOnOne", panel.normal, 0, 0, 3, 1);
 		play.openGame = blitz;
-		play.scene = "Game";
+		play.GetComponent<Button>().isOnline = true;
+		play.scene = "MainMenu";
 		Scenes.MeshLabel("Label", play.gameObject, "Играть");
 
 		Button tutorial = global::Build.SpriteButton("TutorialButton", panel.tutorial, panel, 0, 0, 3, 1);
@@ -139,6 +143,7 @@ public static class MainMenuScene
 		OpenScene chat = Open(menu, "ChatButton", "Chat", "Чат", -3, loadInfo, loadProgress);
 		ChatButtonMessage preview = chat.gameObject.AddComponent<ChatButtonMessage>();
 		preview.chatID = "Global";
+		chat.GetComponent<Button>().isOnline = true;
 		preview.playerMessage = global::Build.Text("LastMessage", chat.gameObject, "", 0, 0.8f);
 		Open(menu, "StatsButton", "Stats", "Статистика", 0, loadInfo, loadProgress);
 		Open(menu, "FortuneButton", "Fortune", "Колесо фортуны", 3, loadInfo, loadProgress);
@@ -286,7 +291,9 @@ public static class MainMenuScene
 		Scenes.Label("Label", task.AwardWin, "Задание выполнено");
 		task.CompleteWin = global::Build.Obj("Completed", task.Window, 0, -1);
 		Scenes.Label("Label", task.CompleteWin, "Награда получена");
+		// After the claim the window is drawn again: the task shows as paid and the claim button goes.
 		UnityEngine.UI.Button claim = global::Build.UIButton("DailyTaskClaim", task.Window, task.GetBonus, 0, -2);
+		claim.onClick.AddListener(task.Show);
 		Scenes.Label("Label", claim.gameObject, "Забрать");
 		task.ButtonTask = claim.gameObject;
 		Scenes.Label("Label", global::Build.UIButton("DailyTaskClose", task.Window, task.Hide, 3, 3).gameObject, "Закрыть");

@@ -59,8 +59,10 @@ namespace UnityEngine
 		// For tests: every object goes, with everything pending; time and input start over.
 		public static void Reset()
 		{
-			foreach (GameObject go in GameObject.all.ToArray())
-				if (go.transform.parent == null) go.DestroyNow();
+			// A script's OnDestroy may make a singleton anew (Fox.Instance): that one goes too, in the next pass.
+			for (int pass = 0; pass < 3 && GameObject.all.Count > 0; pass++)
+				foreach (GameObject go in GameObject.all.ToArray())
+					if (go.transform.parent == null) go.DestroyNow();
 			GameObject.all.Clear();
 			toDestroy.Clear();
 			invokes.Clear();
