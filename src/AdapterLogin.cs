@@ -37,7 +37,7 @@ public class AdapterLogin : MonoBehaviour {
 		if (this.providerID == providerID) {
 			Type = eType.Login;
 			SendMessage("GetLogin");
-		} else {
+		} else if (providerID == string.Empty) {
 			SendMessage("InitAutologin");
 		}
 	}

@@ -49,18 +49,18 @@ public static class World
 				// The first HTTP request of a process is slow (hundreds of ms); made here, it holds up no scene.
 				WWW warm = new WWW("http://" + Program.Server + ":" + server.HttpPort + "/version");
 				while (!warm.isDone) System.Threading.Thread.Sleep(1);
-				// So are the first connection and sign-up (near a second): one here too.
+				// So are the first connection and sign-in (near a second): one here too, refused, so no account stays.
 				Sfs2X.SmartFox sfs = new Sfs2X.SmartFox();
-				bool signedUp = false;
+				bool answered = false;
 				sfs.AddEventListener(Sfs2X.Core.SFSEvent.CONNECTION, e =>
 				{
-					Sfs2X.Entities.Data.SFSObject reg = new Sfs2X.Entities.Data.SFSObject();
-					reg.PutUtfString("evt", "reg");
-					sfs.Send(new Sfs2X.Requests.LoginRequest(string.Empty, string.Empty, Program.Zone, reg));
+					Sfs2X.Entities.Data.SFSObject data = new Sfs2X.Entities.Data.SFSObject();
+					data.PutUtfString("evt", "login");
+					sfs.Send(new Sfs2X.Requests.LoginRequest(string.Empty, string.Empty, Program.Zone, data));
 				});
-				sfs.AddEventListener(Sfs2X.Core.SFSEvent.LOGIN, e => signedUp = true);
+				sfs.AddEventListener(Sfs2X.Core.SFSEvent.LOGIN_ERROR, e => answered = true);
 				sfs.Connect(new Sfs2X.Util.ConfigData { Host = Program.Server, Port = server.Port, Zone = Program.Zone });
-				while (!signedUp)
+				while (!answered)
 				{
 					sfs.ProcessEvents();
 					System.Threading.Thread.Sleep(1);
