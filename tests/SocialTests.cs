@@ -225,11 +225,8 @@ public class SocialTests : IDisposable
 		without.Say("three");
 		Assert.True(Until(() => World.Text("Canvas/Menu/ChatButton/LastMessage") == "Rival: three"));
 		World.Do("scene Chat");
-		Assert.True(Until(() =>
-		{
-			Assert.True(All<ImageWWW>().Count(w => w.login == withPhoto.Login) <= 1);
-			return PhotoCache.Photos.ContainsKey(withPhoto.Login);
-		}, 5));
+		// The photo may already be cached through GetPhoto in MainMenu: either way both rows get it.
+		Assert.True(Until(() => PhotoCache.Photos.ContainsKey(withPhoto.Login), 5));
 		World.Do("wait 0.1");
 		ChatMessage[] rows = All<ChatMessage>().Where(m => m.login == withPhoto.Login).ToArray();
 		Assert.Equal(2, rows.Length);

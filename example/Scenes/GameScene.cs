@@ -449,11 +449,8 @@ public static class GameScene
 		Scenes.MeshLabel("Label", revanch.gameObject, "Реванш");
 		end.revanch = revanch;
 
-		OpenScene exit = ButtonOn<OpenScene>("ExitButton", content, 2.5f, -1.5f, 2.4f, 1, 10);
-		exit.scene = "MainMenu";
-		exit.LoadInfo = global::Build.Obj("Loading", content, 0, -3.3f);
-		exit.LoadInfoProgress = global::Build.Text("LoadingProgress", exit.LoadInfo, "");
-		exit.LoadInfo.SetActive(false);
+		// Back leaves the match's room on the way to the menu, so that the finished room cannot end a later match.
+		Back exit = ButtonOn<Back>("ExitButton", content, 2.5f, -1.5f, 2.4f, 1, 10);
 		Scenes.MeshLabel("Label", exit.gameObject, "Меню");
 
 		end.AddFriendBtn = Trigger(global::Build.SpriteButton("AddFriend", content, null, 6, 0.3f, 1, 1, 10));

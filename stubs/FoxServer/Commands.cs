@@ -106,13 +106,16 @@ namespace FoxServer
 					a.PutBool("IsStart", isStart);
 					break;
 				case "ChampAddScore":
-					ChampEntry e = Entry(acc, p.GetUtfString("ChampID") ?? acc.ChampID ?? string.Empty);
+					// Each report holds one match (the game clears its counts when a match starts), so they add
+					// up; the championship is remembered for ChampGetScore, which names none.
+					acc.ChampID = p.GetUtfString("ChampID") ?? acc.ChampID ?? string.Empty;
+					ChampEntry e = Entry(acc, acc.ChampID);
 					e.Score += p.GetInt("Score");
-					e.Wins = p.GetInt("Wins");
-					e.Loses = p.GetInt("Loses");
-					e.Goals = p.GetInt("Goals");
-					e.GoalsLost = p.GetInt("GoalsLost");
-					a = ChampRecord(p.GetUtfString("ChampID") ?? acc.ChampID ?? string.Empty, acc.Login);
+					e.Wins += p.GetInt("Wins");
+					e.Loses += p.GetInt("Loses");
+					e.Goals += p.GetInt("Goals");
+					e.GoalsLost += p.GetInt("GoalsLost");
+					a = ChampRecord(acc.ChampID, acc.Login);
 					break;
 				case "ChampGetScore":
 				case "ChampEndResult":
