@@ -38,6 +38,6 @@ namespace Sfs2X.Core
 
 namespace Sfs2X.Logging
 {
-	/// <summary>Levels of the client's log; the stand-in logs nothing, the scripts only import the namespace.</summary>
-	public enum LogLevel { DEBUG, INFO, WARN, ERROR }
+	/// <summary>The client's log levels (none here): the stand-in logs nothing, the scripts only import the namespace.</summary>
+	public enum LogLevel { }
 }

@@ -52,26 +52,17 @@ namespace Sfs2X.Entities.Invitation
 	public interface Invitation
 	{
 		int Id { get; }
-		Sfs2X.Entities.User Inviter { get; }
-		Sfs2X.Entities.User Invitee { get; }
-		int SecondsForAnswer { get; }
 		ISFSObject Params { get; }
 	}
 
 	public class SFSInvitation : Invitation
 	{
 		public int Id { get; private set; }
-		public Sfs2X.Entities.User Inviter { get; private set; }
-		public Sfs2X.Entities.User Invitee { get; private set; }
-		public int SecondsForAnswer { get; private set; }
 		public ISFSObject Params { get; private set; }
 
-		public SFSInvitation(int id, Sfs2X.Entities.User inviter, Sfs2X.Entities.User invitee, int secondsForAnswer, ISFSObject parameters)
+		public SFSInvitation(int id, ISFSObject parameters)
 		{
 			Id = id;
-			Inviter = inviter;
-			Invitee = invitee;
-			SecondsForAnswer = secondsForAnswer;
 			Params = parameters ?? new SFSObject();
 		}
 	}

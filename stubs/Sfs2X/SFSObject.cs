@@ -24,60 +24,22 @@ namespace Sfs2X.Entities.Data
 
 	public interface ISFSObject
 	{
-		bool ContainsKey(string key);
-		bool IsNull(string key);
-		string[] GetKeys();
-		int Size();
 		string ToJson();
-		void PutNull(string key);
-		void PutBool(string key, bool value);
 		void PutInt(string key, int value);
-		void PutLong(string key, long value);
 		void PutFloat(string key, float value);
-		void PutDouble(string key, double value);
 		void PutUtfString(string key, string value);
-		void PutByteArray(string key, ByteArray value);
-		void PutUtfStringArray(string key, string[] value);
 		void PutIntArray(string key, int[] value);
 		void PutSFSObject(string key, ISFSObject value);
-		void PutSFSArray(string key, ISFSArray value);
-		bool GetBool(string key);
 		int GetInt(string key);
-		long GetLong(string key);
 		float GetFloat(string key);
-		double GetDouble(string key);
 		string GetUtfString(string key);
 		ByteArray GetByteArray(string key);
 		string[] GetUtfStringArray(string key);
 		int[] GetIntArray(string key);
 		ISFSObject GetSFSObject(string key);
-		ISFSArray GetSFSArray(string key);
 	}
 
-	public interface ISFSArray : IEnumerable
-	{
-		int Size();
-		bool IsNull(int index);
-		void AddNull();
-		void AddBool(bool value);
-		void AddInt(int value);
-		void AddLong(long value);
-		void AddFloat(float value);
-		void AddDouble(double value);
-		void AddUtfString(string value);
-		void AddByteArray(ByteArray value);
-		void AddSFSObject(ISFSObject value);
-		void AddSFSArray(ISFSArray value);
-		bool GetBool(int index);
-		int GetInt(int index);
-		long GetLong(int index);
-		float GetFloat(int index);
-		double GetDouble(int index);
-		string GetUtfString(int index);
-		ByteArray GetByteArray(int index);
-		ISFSObject GetSFSObject(int index);
-		ISFSArray GetSFSArray(int index);
-	}
+	public interface ISFSArray : IEnumerable { }
 
 	/// <summary>A value with its type code: null, bool, int, long, float, double, utf, bytes, utf[], int[], obj, arr.</summary>
 	internal struct Typed
@@ -87,9 +49,7 @@ namespace Sfs2X.Entities.Data
 		public Typed(string t, object v) { T = v == null ? "null" : t; V = v; }
 
 		public int AsInt() { return V == null ? 0 : Convert.ToInt32(V, CultureInfo.InvariantCulture); }
-		public long AsLong() { return V == null ? 0 : Convert.ToInt64(V, CultureInfo.InvariantCulture); }
 		public float AsFloat() { return V == null ? 0 : Convert.ToSingle(V, CultureInfo.InvariantCulture); }
-		public double AsDouble() { return V == null ? 0 : Convert.ToDouble(V, CultureInfo.InvariantCulture); }
 		public bool AsBool() { return V is bool b && b; }
 
 		public void Write(Utf8JsonWriter w)
@@ -168,8 +128,6 @@ namespace Sfs2X.Entities.Data
 	{
 		private readonly Dictionary<string, Typed> data = new Dictionary<string, Typed>();
 
-		public static SFSObject NewInstance() { return new SFSObject(); }
-
 		public static ISFSObject NewFromJsonData(string json)
 		{
 			using (JsonDocument doc = JsonDocument.Parse(json)) return Read(doc.RootElement);
@@ -196,19 +154,14 @@ namespace Sfs2X.Entities.Data
 		public string ToJson() { return Typed.Json(Write); }
 
 		public bool ContainsKey(string key) { return data.ContainsKey(key); }
-		public bool IsNull(string key) { return !data.TryGetValue(key, out Typed v) || v.V == null; }
 		public string[] GetKeys() { return new List<string>(data.Keys).ToArray(); }
-		public int Size() { return data.Count; }
 
 		private Typed Get(string key) { data.TryGetValue(key, out Typed v); return v; }
 		private void Put(string key, string type, object value) { data[key] = new Typed(type, value); }
 
-		public void PutNull(string key) { Put(key, "null", null); }
 		public void PutBool(string key, bool value) { Put(key, "bool", value); }
 		public void PutInt(string key, int value) { Put(key, "int", value); }
-		public void PutLong(string key, long value) { Put(key, "long", value); }
 		public void PutFloat(string key, float value) { Put(key, "float", value); }
-		public void PutDouble(string key, double value) { Put(key, "double", value); }
 		public void PutUtfString(string key, string value) { Put(key, "utf", value); }
 		public void PutByteArray(string key, ByteArray value) { Put(key, "bytes", value); }
 		public void PutUtfStringArray(string key, string[] value) { Put(key, "utf[]", value); }
@@ -218,9 +171,7 @@ namespace Sfs2X.Entities.Data
 
 		public bool GetBool(string key) { return Get(key).AsBool(); }
 		public int GetInt(string key) { return Get(key).AsInt(); }
-		public long GetLong(string key) { return Get(key).AsLong(); }
 		public float GetFloat(string key) { return Get(key).AsFloat(); }
-		public double GetDouble(string key) { return Get(key).AsDouble(); }
 		public string GetUtfString(string key) { return Get(key).V as string; }
 		public ByteArray GetByteArray(string key) { return Get(key).V as ByteArray; }
 		public string[] GetUtfStringArray(string key) { return Get(key).V as string[]; }
@@ -232,8 +183,6 @@ namespace Sfs2X.Entities.Data
 	public class SFSArray : ISFSArray
 	{
 		private readonly List<Typed> data = new List<Typed>();
-
-		public static SFSArray NewInstance() { return new SFSArray(); }
 
 		internal static SFSArray Read(JsonElement e)
 		{
@@ -249,36 +198,12 @@ namespace Sfs2X.Entities.Data
 			w.WriteEndArray();
 		}
 
-		public string ToJson() { return Typed.Json(Write); }
-
 		/// <summary>Enumerates the plain values: an SFSObject, an int, a string, a ByteArray and so on.</summary>
 		public IEnumerator GetEnumerator()
 		{
 			foreach (Typed t in data) yield return t.V;
 		}
 
-		public int Size() { return data.Count; }
-		public bool IsNull(int index) { return data[index].V == null; }
-
-		public void AddNull() { data.Add(new Typed("null", null)); }
-		public void AddBool(bool value) { data.Add(new Typed("bool", value)); }
-		public void AddInt(int value) { data.Add(new Typed("int", value)); }
-		public void AddLong(long value) { data.Add(new Typed("long", value)); }
-		public void AddFloat(float value) { data.Add(new Typed("float", value)); }
-		public void AddDouble(double value) { data.Add(new Typed("double", value)); }
-		public void AddUtfString(string value) { data.Add(new Typed("utf", value)); }
-		public void AddByteArray(ByteArray value) { data.Add(new Typed("bytes", value)); }
 		public void AddSFSObject(ISFSObject value) { data.Add(new Typed("obj", value)); }
-		public void AddSFSArray(ISFSArray value) { data.Add(new Typed("arr", value)); }
-
-		public bool GetBool(int index) { return data[index].AsBool(); }
-		public int GetInt(int index) { return data[index].AsInt(); }
-		public long GetLong(int index) { return data[index].AsLong(); }
-		public float GetFloat(int index) { return data[index].AsFloat(); }
-		public double GetDouble(int index) { return data[index].AsDouble(); }
-		public string GetUtfString(int index) { return data[index].V as string; }
-		public ByteArray GetByteArray(int index) { return data[index].V as ByteArray; }
-		public ISFSObject GetSFSObject(int index) { return data[index].V as ISFSObject; }
-		public ISFSArray GetSFSArray(int index) { return data[index].V as ISFSArray; }
 	}
 }

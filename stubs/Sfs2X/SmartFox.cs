@@ -307,9 +307,7 @@ namespace Sfs2X
 					Raise(SFSEvent.USER_EXIT_ROOM, "user", user, "room", left);
 					break;
 				case "invitation":
-					User invitee;
-					lock (sync) invitee = mySelf;
-					Invitation invitation = new SFSInvitation(m.GetInt("i"), Wire.ToUser(m.GetSFSObject("u")), invitee, m.GetInt("s"), m.GetSFSObject("p"));
+					Invitation invitation = new SFSInvitation(m.GetInt("i"), m.GetSFSObject("p"));
 					Raise(SFSEvent.INVITATION, "invitation", invitation);
 					break;
 				case "invReply":

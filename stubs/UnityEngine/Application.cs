@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum SystemLanguage { Belarusian, English, Russian, Ukrainian, Unknown }
+	public enum SystemLanguage { Belarusian, English, Russian, Ukrainian }
 
 	public static class Application
 	{

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the frame loop that the host and the tests drive (EngineLoop.Step, Reset).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine

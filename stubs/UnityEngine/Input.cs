@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
 
 		public static bool GetMouseButton(int button) { return button == 0 && pressed; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }

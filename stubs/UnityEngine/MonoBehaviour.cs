@@ -55,7 +55,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, method = methodName, time = Time.time + time, repeat = -1f }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, method = methodName, time = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.target == (object)this); }
 		public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName); }
 
 		// Runs the routine at once up to its first yield, then the loop resumes it (not on an inactive object).
@@ -79,11 +78,6 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 
 	// A running coroutine: a stack of routines (a yielded IEnumerator runs nested) and what it waits for.
 	public sealed class Coroutine : YieldInstruction
@@ -91,7 +85,6 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
-		internal float waitUntil;
 		internal int frame;
 		internal bool done;
 
@@ -100,7 +93,6 @@ namespace UnityEngine
 			if (waitFor is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (frame == EngineLoop.frame) return false;
-			if (waitFor is WaitForSeconds) return Time.time >= waitUntil;
 			if (waitFor is Coroutine inner) return inner.done;
 			if (waitFor != null)
 			{
@@ -123,7 +115,6 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { stack.Push(nested); continue; }
 				waitFor = y;
-				if (y is WaitForSeconds w) waitUntil = Time.time + w.seconds;
 				frame = EngineLoop.frame;
 				return;
 			}

@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine: UnityEngine.Random, seedable through InitState.
+// Stand-in for the Unity engine: UnityEngine.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { lock (typeof(Random)) rng = new System.Random(seed); }
 
 		/// <summary>A whole number in [min, max); min when max is not above it.</summary>
 		public static int Range(int min, int max)

@@ -4,13 +4,9 @@ using BigGustave;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { ARGB32 = 5 }
 
-	public abstract class Texture : Object
-	{
-		public virtual int width { get { return 0; } }
-		public virtual int height { get { return 0; } }
-	}
+	public abstract class Texture : Object { }
 
 	/// <summary>Pixels kept as bytes, row 0 at the bottom as in Unity; coordinates out of range wrap around.</summary>
 	public class Texture2D : Texture
@@ -21,8 +17,8 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { Resize(width, height); }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-		public override int width { get { return w; } }
-		public override int height { get { return h; } }
+		public int width { get { return w; } }
+		public int height { get { return h; } }
 
 		void Resize(int width, int height)
 		{
@@ -72,15 +68,11 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		/// <summary>In pixels from the rect's bottom left, as in Unity.</summary>
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
-		/// <summary>pivot is given as a fraction of the rect (0.5, 0.5 = centre).</summary>
+		/// <summary>Only the texture is kept: nothing here draws the sprite.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { texture = texture };
 		}
 	}
 }

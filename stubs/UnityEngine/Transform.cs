@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parent_; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parent_ != null) t = t.parent_; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// A child by name, or a path of names separated by '/'.
@@ -46,7 +44,6 @@ namespace UnityEngine
 			get { return parent_ == null ? localRotation : Quaternion.Euler(0, 0, parent_.rotation.eulerAngles.z + localRotation.eulerAngles.z); }
 			set { localRotation = parent_ == null ? value : Quaternion.Euler(0, 0, value.eulerAngles.z - parent_.rotation.eulerAngles.z); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)

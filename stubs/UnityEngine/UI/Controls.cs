@@ -38,7 +38,7 @@ namespace UnityEngine.UI
 		public string text = "";
 	}
 
-	public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender }
+	public enum CanvasUpdate { PostLayout }
 
 	public class ScrollRect : MonoBehaviour
 	{
