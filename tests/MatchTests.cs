@@ -42,12 +42,6 @@ public class MatchTests
 		StandInSettings.GooglePlayer = null;
 	}
 
-	static void Until(System.Func<bool> done, float seconds = 20)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.1f) World.Do("wait 0.1");
-		Assert.True(done());
-	}
-
 	// Press on the piece and hold the pointer at the world point (a drag not yet released).
 	static void Hold(string piece, float x, float y)
 	{
@@ -88,7 +82,7 @@ public class MatchTests
 		World.Do("drag P1_4 -2 -0.5", "wait 0.5");
 		Assert.True(Config.isKicked);
 		Assert.Equal(Player.eType.Player1, Session.CurrentPlayer);
-		Until(() => Session.CurrentPlayer == Player.eType.Player2, 5);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player2, 5));
 		foreach (Rigidbody2D body in Game.Instance.rigidBodys) Assert.Equal(Vector2.zero, body.velocity);
 		Assert.True(P("P2_0").flare.activeSelf);
 		Assert.False(P("P1_0").flare.activeSelf || P("P2_0").activeCircle.activeSelf);
@@ -144,7 +138,7 @@ public class MatchTests
 		World.Do("wait 0.4");
 		Assert.NotNull(Sound.Instance.transform.Find("Player"));
 		Assert.True(Flare.Instance.transform.position.x > 1);
-		Until(() => Session.CurrentPlayer == Player.eType.Player2);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player2));
 	}
 
 	// Drag length to the left of P1_4 and the speed it is shot with: dead zone, short-flick boost, the
@@ -181,12 +175,12 @@ public class MatchTests
 		Assert.True(Config.GetActiveLayer(0) && P("P1_1").GetComponent<Collider2D>().enabled);
 		World.Do("drag P1_0 -5.3 0");
 		Assert.True(P("P1_0").rig.velocity.x > 0);
-		Until(() => Session.CurrentPlayer == Player.eType.Player2);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player2));
 
 		World.Do("click P2_0", "click PowerShot", "drag P2_0 7.7 0");
 		Assert.Equal(-16.8f, P("P2_0").rig.velocity.x, 1);
 		Assert.Equal(2, menu.count2);
-		Until(() => Session.CurrentPlayer == Player.eType.Player1);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player1));
 		menu.count1 = 0;
 		World.Do("click P1_1");
 		Assert.False(menu.forceObj.activeSelf);
@@ -200,9 +194,9 @@ public class MatchTests
 	{
 		Match(Session.eType.trening);
 		World.Do("drag P1_4 -2 -0.5");
-		Until(() => Session.CurrentPlayer == Player.eType.Player2);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player2));
 		Program.Find("Puck").transform.position = new Vector3(-5.3f, 0.3f, 0);
-		Until(() => Session.CurrentPlayer == Player.eType.Player1);
+		Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player1));
 		Player p = P("P1_0");
 		Assert.True(p.isShaibaInZone);
 		Assert.Contains("Show", p.zoneShaiba.anim.triggers);
@@ -236,7 +230,7 @@ public class MatchTests
 	{
 		Match(Session.eType.trening);
 		World.Do(Scoring);
-		Until(() => Game.Instance.isGoal, 5);
+		Assert.True(World.Until(() => Game.Instance.isGoal, 5));
 		Assert.Equal("1", World.Text("Score1"));
 		Assert.True(Game.Instance.GoalObj2.activeSelf);
 		Assert.Equal(Player.eType.None, Session.CurrentPlayer);
@@ -265,10 +259,10 @@ public class MatchTests
 		for (int kick = 2; kick >= 0; kick--)
 		{
 			World.Do(DragBy("P1_4", 0.7f, 0));
-			Until(() => Session.CurrentPlayer == Player.eType.Player2);
+			Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player2));
 			Assert.Equal(kick, parked.isFoul);
 			Assert.False(P("P1_2").inVorota);
-			Until(() => Session.CurrentPlayer == Player.eType.Player1);
+			Assert.True(World.Until(() => Session.CurrentPlayer == Player.eType.Player1));
 		}
 		Assert.Equal(new Vector2(6.8f, -2.5f), Pos("P1_2"));
 		Assert.Equal(new Vector2(-6.8f, -2.5f), Pos("P1_1"));
@@ -298,7 +292,7 @@ public class MatchTests
 		int exp = Stats.totalExp, games = DailyStat.Games, wins = DailyStat.Wins, dailyCoins = DailyStat.Coins;
 		Game.Instance.Score1 = 2;
 		World.Do(Scoring);
-		Until(() => Game.Instance.isGoal, 5);
+		Assert.True(World.Until(() => Game.Instance.isGoal, 5));
 		World.Do("wait 5.1");
 		Assert.Equal("You won! :)", World.Text("WinText"));
 		Assert.Equal("Ann", World.Text("EndName1"));
@@ -376,7 +370,7 @@ public class MatchTests
 			}
 			if (step == 2) Assert.True(tutorial.player.isShaibaInZone);
 			World.Do(shots[step]);
-			Until(() => tutorial.isGoal, 5);
+			Assert.True(World.Until(() => tutorial.isGoal, 5));
 			if (step == 2) break;
 			World.Do("wait 5.1");
 			Assert.Equal(step + 2 + "/3", World.Text("TutorialStep"));

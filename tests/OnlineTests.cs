@@ -104,12 +104,11 @@ public class OnlineTests : IDisposable
 	/// <summary>Frames of 0.02 s while the network runs, until the condition holds (false after the game seconds).</summary>
 	static bool Pump(Func<bool> until, float seconds = 10)
 	{
-		for (int i = 0; i < seconds / 0.02f && !until(); i++)
+		return World.Until(() =>
 		{
-			World.Do("wait 0.02");
 			foreach (Rival r in rivals) r.sfs.ProcessEvents();
-		}
-		return until();
+			return until();
+		}, seconds);
 	}
 
 	static bool Shown(string name)

@@ -40,7 +40,7 @@ public class SocialTests : IDisposable
 			reg.PutUtfString("Password", "");
 			reg.PutByteArray("Photo", new ByteArray(photo ?? new byte[0]));
 			sfs.Send(new LoginRequest("", "", Program.Zone, reg));
-			Assert.True(Until(() => Login != null));
+			Assert.True(World.Until(() => Login != null));
 		}
 
 		public void Say(string text, int wins = 0, int goals = 0, int games = 0)
@@ -53,23 +53,12 @@ public class SocialTests : IDisposable
 		}
 	}
 
-	/// <summary>Frames of 0.02 s while the network runs, until the condition holds.</summary>
-	static bool Until(Func<bool> done, float seconds = 10)
-	{
-		for (int i = 0; i < seconds / 0.02f && !done(); i++)
-		{
-			World.Do("wait 0.02");
-			Thread.Sleep(1);
-		}
-		return done();
-	}
-
 	static void SignIn()
 	{
 		World.Fresh();
 		Session.InstanceType = Session.eType.none;
 		World.Do("scene Login");
-		Assert.True(Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
+		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 		World.Do("wait 0.1");
 	}
 
@@ -96,7 +85,7 @@ public class SocialTests : IDisposable
 	{
 		Rival rival = new Rival(clients);
 		rival.Say("hello all", 7, 12, 20);
-		Assert.True(Until(() => rival.ChatHeard == 1));
+		Assert.True(World.Until(() => rival.ChatHeard == 1));
 		SignIn();
 		Assert.Equal("Rival: hello all", World.Text("Canvas/Menu/ChatButton/LastMessage"));
 
@@ -108,7 +97,7 @@ public class SocialTests : IDisposable
 
 		World.Do("type InputMessage    ", "click SendButton");
 		World.Do("type InputMessage  my turn ", "click SendButton");
-		Assert.True(Until(() => All<ChatMessage>().Length == rows + 1 && rival.ChatHeard == 2));
+		Assert.True(World.Until(() => All<ChatMessage>().Length == rows + 1 && rival.ChatHeard == 2));
 		World.Do("wait 0.5");
 		ChatMessage mine = All<ChatMessage>().Single(m => m.login == Users.User1.Login);
 		Assert.Equal("my turn", mine.text.text);
@@ -117,18 +106,18 @@ public class SocialTests : IDisposable
 		Assert.Equal(string.Empty, Program.Find("InputMessage").GetComponent<UnityEngine.UI.InputField>().text);
 
 		first.GetComponent<UnityEngine.UI.Button>().Click();
-		Assert.True(Until(() => !ModalInfo.Instance.load.activeSelf));
+		Assert.True(World.Until(() => !ModalInfo.Instance.load.activeSelf));
 		Assert.Equal("7 12 20", World.Text("Wins") + " " + World.Text("Goals") + " " + World.Text("Games"));
 		Assert.True(Active("BattleButton") && !Active("OfflineText"));
 
 		rival.sfs.Disconnect();
 		Thread.Sleep(200);
 		first.GetComponent<UnityEngine.UI.Button>().Click();
-		Assert.True(Until(() => !ModalInfo.Instance.load.activeSelf));
+		Assert.True(World.Until(() => !ModalInfo.Instance.load.activeSelf));
 		Assert.True(!Active("BattleButton") && Active("OfflineText"));
 
 		mine.GetComponent<UnityEngine.UI.Button>().Click();
-		Assert.True(Until(() => !ModalInfo.Instance.load.activeSelf));
+		Assert.True(World.Until(() => !ModalInfo.Instance.load.activeSelf));
 		Assert.True(!Active("BattleButton") && !Active("OfflineText"));
 		Assert.DoesNotContain("Exception", World.Log.ToString());
 	}
@@ -162,13 +151,13 @@ public class SocialTests : IDisposable
 		Assert.False(Active("AddFriend"));
 
 		World.Do("scene MainMenu");
-		Assert.True(Until(() => !Active("Canvas/Friends/FriendList/FriendCard(Clone)/Offline")));
+		Assert.True(World.Until(() => !Active("Canvas/Friends/FriendList/FriendCard(Clone)/Offline")));
 
 		World.Do("click FriendsRemove", "click BattleFriend");
 		Assert.True(Active("RemoveFriend"));
 		Assert.Equal("Отмена", World.Text("Canvas/Friends/FriendsRemove/Label"));
 		World.Do("click FriendsRemove", "click BattleFriend");
-		Assert.True(Until(() => rival.Invitations == 1));
+		Assert.True(World.Until(() => rival.Invitations == 1));
 		Assert.Equal("Rival", World.Text("Canvas/InviteFriendModal/Content/Name"));
 
 		World.Do("click InviteClose", "click FriendsRemove", "click RemoveFriend", "wait 0.1");
@@ -210,23 +199,23 @@ public class SocialTests : IDisposable
 		EngineLoop.Step(0.02f);
 		// A build where the guest does not sign in by itself: the sign-in choices show.
 		UnityEngine.Object.FindObjectOfType<GuestLogin>().AutoLogin = false;
-		Assert.True(Until(() => Active("GoogleButton")));
+		Assert.True(World.Until(() => Active("GoogleButton")));
 		World.Do("click GoogleButton");
-		Assert.True(Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
+		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 		StandInSettings.GooglePlayer = null;
 		string me = Users.User1.Login;
 		Assert.StartsWith("gID_g", me);
-		Assert.True(Until(() => PhotoCache.Photos.ContainsKey(me)));
+		Assert.True(World.Until(() => PhotoCache.Photos.ContainsKey(me)));
 		World.Do("wait 0.1");
 		Assert.Equal(128, UnityEngine.Object.FindObjectOfType<StatInMainMenu>().playerPhoto.sprite.texture.width);
 
 		// Someone without one writes live: MainMenu asks the extension, no answer comes, the default stays.
 		Rival without = new Rival(clients);
 		without.Say("three");
-		Assert.True(Until(() => World.Text("Canvas/Menu/ChatButton/LastMessage") == "Rival: three"));
+		Assert.True(World.Until(() => World.Text("Canvas/Menu/ChatButton/LastMessage") == "Rival: three"));
 		World.Do("scene Chat");
 		// The photo may already be cached through GetPhoto in MainMenu: either way both rows get it.
-		Assert.True(Until(() => PhotoCache.Photos.ContainsKey(withPhoto.Login), 5));
+		Assert.True(World.Until(() => PhotoCache.Photos.ContainsKey(withPhoto.Login), 5));
 		World.Do("wait 0.1");
 		ChatMessage[] rows = All<ChatMessage>().Where(m => m.login == withPhoto.Login).ToArray();
 		Assert.Equal(2, rows.Length);
@@ -239,7 +228,7 @@ public class SocialTests : IDisposable
 		World.Do("scene MainMenu", "wait 0.1");
 		Rival third = new Rival(clients, Photo());
 		third.Say("four");
-		Assert.True(Until(() => PhotoCache.Photos.ContainsKey(third.Login)));
+		Assert.True(World.Until(() => PhotoCache.Photos.ContainsKey(third.Login)));
 		Assert.Equal(64, PhotoCache.Photos[third.Login].texture.width);
 		Assert.DoesNotContain("Exception", World.Log.ToString());
 	}
@@ -254,7 +243,7 @@ public class SocialTests : IDisposable
 		info.SetParams("Nobody", nobody, 1, 2, 3);
 		PhotoCache.ImageWWW(nobody, info.avatar);
 		Assert.Single(All<ImageWWW>());
-		Assert.True(Until(() => All<ImageWWW>().Length == 0, 5));
+		Assert.True(World.Until(() => All<ImageWWW>().Length == 0, 5));
 		Assert.Same(info.defAvatar, info.avatar.sprite);
 		Assert.False(PhotoCache.Photos.ContainsKey(nobody));
 
@@ -277,7 +266,7 @@ public class SocialTests : IDisposable
 		World.Fresh();
 		Signal.UserID = string.Empty;
 		World.Do("scene Loader");
-		Assert.True(Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
+		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 		World.Do("wait 0.1");
 		string log = World.Log.ToString();
 		Assert.Contains("UserID SIGNAL: " + Signal.UserID, log);
@@ -388,7 +377,7 @@ public class SocialTests : IDisposable
 		Sprite def = spr.sprite;
 		new WWWTexture(image, "file://" + file, def);
 		Assert.Same(def, image.sprite);
-		Assert.True(Until(() => image.sprite != def, 5));
+		Assert.True(World.Until(() => image.sprite != def, 5));
 		Assert.Equal(64, image.sprite.texture.width);
 	}
 }

@@ -112,6 +112,19 @@ public static class World
 	}
 
 	/// <summary>
+	/// Frames of 0.02 s while the network runs, until the condition holds; false if it did not within
+	/// the seconds.
+	/// </summary>
+	public static bool Until(System.Func<bool> done, float seconds = 20)
+	{
+		for (int i = 0; i < seconds / Program.FixedStep && !done(); i++)
+		{
+			Do("wait 0.02");
+		}
+		return done();
+	}
+
+	/// <summary>
 	/// The text of a UI Text or TextMesh found by name or path.
 	/// </summary>
 	public static string Text(string nameOrPath)
