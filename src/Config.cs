@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 /// <summary>
 /// Global switches of the game: the state of the current turn, the input layers and the modes
@@ -27,7 +28,7 @@ public static class Config
 	public static bool isGoogleLogged;
 
 	/// <summary>
-	/// Kept on the device only; a missing key means the sound is on.
+	/// Kept on the device only; a missing key means the sound is on. Off mutes the listener.
 	/// </summary>
 	public static bool sound
 	{
@@ -38,6 +39,7 @@ public static class Config
 		set
 		{
 			Prefs.SetInt("soundOff", value ? 0 : 1, true);
+			AudioListener.volume = value ? 1 : 0;
 		}
 	}
 

@@ -63,9 +63,9 @@ public class EnergyTab: MonoBehaviour
             if (timer != null)
             {
                 end++;
-                // nextTime adds up the seconds left on all running timers, which is where new
-                // timers are queued. It is summed before finished timers are removed.
-                nextTime += timer.GetSeconds();
+                // nextTime is the seconds left on the last running timer, which is where new
+                // timers are queued. It is taken before finished timers are removed.
+                nextTime = Mathf.Max(nextTime, timer.GetSeconds());
             }
         }
 

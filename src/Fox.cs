@@ -165,8 +165,8 @@ public class Fox : MonoBehaviour {
     isLogin = true;
 
     // On registration the server returns the stored password and name, and the handler reports
-    // them at once. For an existing user the password comes from saved prefs, and the name arrives
-    // later through the GetMyInfo reply, which raises OnActionLogin.
+    // them at once. For an existing user the password is the one that Login or Registration sent,
+    // and the name arrives later through the GetMyInfo reply, which raises OnActionLogin.
     bool NewUser = data.GetBool("NewUser");
     if (NewUser) {
       password = data.GetUtfString("Password");
@@ -179,7 +179,6 @@ public class Fox : MonoBehaviour {
       dataOut.PutBool("NewUser"      , NewUser);
       OnActionLogin(dataOut, false);
     } else {
-      password = Prefs.GetString("Password");
       GetMyInfo();
     }
 
@@ -220,6 +219,7 @@ public class Fox : MonoBehaviour {
     SFSObject dataOut = new SFSObject();
     dataOut.PutUtfString("evt", "login");
     dataOut.PutUtfString("Password", pass);
+    password = pass;
     smartFox.Send(new LoginRequest(login, string.Empty, cfg.Zone, dataOut));
   }
   /// <summary>
@@ -233,6 +233,7 @@ public class Fox : MonoBehaviour {
       dataOut.PutByteArray("Photo"   , new ByteArray(photo));
       dataOut.PutUtfString("Password", pass);
       dataOut.PutUtfString("evt"     , "reg");
+      password = pass;
       smartFox.Send(new LoginRequest(login, pass, cfg.Zone, dataOut));
     }
   }

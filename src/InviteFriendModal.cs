@@ -32,6 +32,7 @@ public class InviteFriendModal : MonoBehaviour
         // Replies from logins other than the one being waited on are ignored.
         if (this.login == login)
         {
+            CancelInvoke("SetInvokeTimeOut");
             if(answer)
                 Info.text = Loc.Get("Приглашение принято");
             if(!answer)

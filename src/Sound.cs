@@ -45,6 +45,8 @@ public class Sound : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        // A sound switched off in the settings stays off from the game's start.
+        AudioListener.volume = Config.sound ? 1 : 0;
     }
 
     public void PlaySound2D(string name, AudioClip clip, float volume = 0.5f, bool loop = false, bool randomSpeed = false)

@@ -26,7 +26,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// A fresh device that signs in with Google or Facebook (a saved ProviderID), as the player the stand-in names.
+	/// A fresh device (or the one given) where the Google or Facebook stand-in answers as the player named.
 	/// </summary>
 	static string Provider(string provider, string player, string data = null)
 	{
@@ -34,7 +34,6 @@ public class AccountTests
 		typeof(GoogleLogin).GetField("preReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		StandInSettings.GooglePlayer = provider == "Google" ? player : null;
 		StandInSettings.FacebookPlayer = provider == "Facebook" ? player : null;
-		PlayerPrefs.SetString("ProviderID", provider);
 		return PlayerPrefs.Folder;
 	}
 
@@ -71,7 +70,8 @@ public class AccountTests
 	{
 		World.Fresh();
 		string data = PlayerPrefs.Folder;
-		World.Do("scene Login", "wait 3");
+		World.SignUp();
+		World.Do("wait 3");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		string login = Prefs.GetString("Login"), name = Prefs.GetString("Name");
 		Assert.StartsWith("guest_", login);
@@ -104,10 +104,12 @@ public class AccountTests
 		if (provider == "Guest")
 		{
 			World.Fresh();
-			World.Do("scene Login", "wait 3");
+			World.SignUp();
+			World.Do("wait 3");
 			data = PlayerPrefs.Folder;
 		}
 		Provider(provider, null, data);
+		PlayerPrefs.SetString("ProviderID", provider);
 		if (provider == "Guest") PlayerPrefs.SetString("Password", "wrong");
 		World.Do("scene Login", "wait 9");
 		Assert.False(Login.mobileProviders.activeSelf);
@@ -128,7 +130,8 @@ public class AccountTests
 		File.WriteAllBytes(photo, t.EncodeToPNG());
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
 		string data = Provider(provider, id + "|Ann|" + photo);
-		World.Do("scene Login", "wait 11", "click " + provider + "Button", "wait 2");
+		World.SignUp(provider + "Button");
+		World.Do("wait 2");
 
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		string login = prefix + id;
@@ -142,13 +145,18 @@ public class AccountTests
 		Assert.Equal(128, avatar.texture.height);
 
 		Provider(provider, id + "|Ann|" + photo, data);
-		World.Do("scene Login", "wait 3");
+		World.SignUp();
+		World.Do("wait 3");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		Assert.Equal(login, Fox.Instance.login);
 		Assert.Equal(Tools.CalculateMD5Hash(login + "<PASSWORD_SALT>"), Fox.Instance.password);
 		Assert.Contains("FoxServer: logged in " + login, World.Log.ToString());
 	}
 
+	/// <summary>
+	/// The account that drops is a Google one made on another device: the re-login sends the password that
+	/// this device signed in with, not one it never saved.
+	/// </summary>
 	[Fact]
 	public void ServerDownCannotConnectAndALostConnectionSignsInAgainWhenTheServerIsBack()
 	{
@@ -162,10 +170,16 @@ public class AccountTests
 		server.Start();
 		try
 		{
-			World.Fresh();
-			Fox.Instance.port = server.Port;
-			World.Do("scene Login", "wait 3");
+			string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
+			for (int device = 0; device < 2; device++)
+			{
+				Provider("Google", id + "|Dan|");
+				Fox.Instance.port = server.Port;
+				World.SignUp("GoogleButton");
+				World.Do("wait 3");
+			}
 			Assert.True("MainMenu" == Scene, World.Log.ToString());
+			Assert.Contains("FoxServer: logged in gID_" + id, World.Log.ToString());
 			server.Stop();
 			World.Do("wait 1");
 			Assert.False(Fox.Instance.isConnected);
@@ -182,11 +196,12 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void LogoutRunsTheProvidersLogoutClearsTheProviderAndOpensLogin()
+	public void LogoutRunsTheProvidersLogoutClearsTheProviderAndOpensTheSignInChoices()
 	{
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		string data = Provider("Google", id + "|Bob|");
-		World.Do("scene Login", "wait 11", "click GoogleButton", "wait 2");
+		Provider("Google", id + "|Bob|");
+		World.SignUp("GoogleButton");
+		World.Do("wait 2");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 
 		World.Do("click LogoutButton");
@@ -194,10 +209,12 @@ public class AccountTests
 		Assert.Equal(string.Empty, Prefs.GetString("ProviderID"));
 		Assert.False(Fox.Instance.isConnected);
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
-		World.Do("wait 0.8");
+		World.Do("wait 1");
 		Assert.Equal("Login", Scene);
 		World.Do("wait 2");
-		Assert.NotEqual("gID_" + id, Fox.Instance.login);
+		Assert.True(Login.mobileProviders.activeSelf);
+		Assert.False(Fox.Instance.isLogin);
+		Assert.DoesNotContain("FoxServer: registered guest", World.Log.ToString());
 	}
 
 	[Fact]
@@ -226,13 +243,15 @@ public class AccountTests
 	{
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
 		Provider("Google", id + "|Cid|");
-		World.Do("scene Login", "wait 11", "click GoogleButton", "wait 2");
+		World.SignUp("GoogleButton");
+		World.Do("wait 2");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		Stats.coins = 4321;
 		World.Do("wait 1");
 		Assert.Empty(Prefs.Instance.prefs);
 
 		Provider("Google", id + "|Cid|");
+		PlayerPrefs.SetString("ProviderID", "Google");
 		World.Do("scene Login", "wait 3");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		Assert.Equal("gID_" + id, Fox.Instance.login);

@@ -45,10 +45,11 @@ public class MenuTests
 		return PlayerPrefs.Folder;
 	}
 
-	// A guest signs in to the server; the menu opens once the prefs are synced (real time: a socket).
-	static void LogIn()
+	// A guest signs up (or, on a later start, in) to the server; the menu opens once the prefs are synced
+	// (real time: a socket).
+	static void LogIn(bool first = true)
 	{
-		World.Do("scene Login");
+		if (first) World.SignUp(); else World.Do("scene Login");
 		for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "MainMenu"; i++)
 		{
 			System.Threading.Thread.Sleep(20);
@@ -98,11 +99,11 @@ public class MenuTests
 		Assert.Matches("^00:(2[0-9]|30)$", Text("EnergyTime"));
 	}
 
-	// A later timer is queued after the seconds left on all the running ones added up.
+	// A later timer is queued 30 s after the last running one (two running: 30 and 60 s, the third at 90).
 	[Theory]
 	[InlineData(1, 0, 0, "^00:(29|30)$")]
 	[InlineData(1, 1, 3695, "^01:02:3[0-5]$")]
-	[InlineData(2, 1, 0, "^01:5[5-9]$")]
+	[InlineData(2, 1, 0, "^01:(2[5-9]|30)$")]
 	public void EnergyTimersQueueOneAfterAnotherAndShowMinutesOrHours(int first, int second, int later, string pattern)
 	{
 		Menu();
@@ -300,9 +301,10 @@ public class MenuTests
 		Assert.Equal("Русский", Text("LanguageButton/Language"));
 		World.Do("click LanguageButton", "click SoundToggle");
 		Assert.False(Config.sound);
+		Assert.Equal(0, AudioListener.volume);
 		// A new start: the server gives the new name back; the sound stays off.
 		World.Fresh(data);
-		LogIn();
+		LogIn(false);
 		Assert.Equal("Ice Wolf", Text("PlayerName"));
 		Assert.False(Program.Find("SoundToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
 		World.Do("click SoundToggle");

@@ -121,7 +121,7 @@ public class OnlineTests : IDisposable
 		World.Fresh();
 		if (before != null) before();
 		Session.InstanceType = Session.eType.none;
-		World.Do("scene Login");
+		World.SignUp();
 		Assert.True(Pump(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 	}
 
@@ -278,7 +278,7 @@ public class OnlineTests : IDisposable
 		World.Do("click InviteRefuse");
 		Assert.True(Pump(() => r.Count(SFSEvent.INVITATION_REPLY) == 2));
 
-		// From the friend card: no answer in 30 s, then a refusal.
+		// From the friend card: no answer in 30 s, then a refusal that stays.
 		Assert.True(Pump(() => !Program.Find("FriendCard(Clone)").GetComponent<FriendCard>().isOffline));
 		World.Do("click BattleFriend");
 		Assert.True(Pump(() => r.Count(SFSEvent.INVITATION) == 1));
@@ -289,6 +289,8 @@ public class OnlineTests : IDisposable
 		Assert.True(Pump(() => r.Count(SFSEvent.INVITATION) == 2));
 		r.sfs.Send(new InvitationReplyRequest(r.Event<Invitation>(SFSEvent.INVITATION, "invitation"), InvitationReply.REFUSE));
 		Assert.True(Pump(() => World.Text("Canvas/InviteFriendModal/Content/Info") == Loc.Get("Игрок отказался")));
+		World.Do("wait 30");
+		Assert.Equal(Loc.Get("Игрок отказался"), World.Text("Canvas/InviteFriendModal/Content/Info"));
 
 		// From the player info window of a chat row: accepted, both go into an invite match and shake hands.
 		r.Ext("Chat", "id", "Global", "text", "hi", "lang", "en");

@@ -57,7 +57,7 @@ public class SocialTests : IDisposable
 	{
 		World.Fresh();
 		Session.InstanceType = Session.eType.none;
-		World.Do("scene Login");
+		World.SignUp();
 		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 		World.Do("wait 0.1");
 	}
@@ -195,10 +195,7 @@ public class SocialTests : IDisposable
 		StandInSettings.GooglePlayer = "g" + Guid.NewGuid().ToString("N") + "|Anna|" + file;
 		World.Fresh();
 		typeof(GoogleLogin).GetField("preReady", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		SceneManager.LoadScene("Login");
-		EngineLoop.Step(0.02f);
-		// A build where the guest does not sign in by itself: the sign-in choices show.
-		UnityEngine.Object.FindObjectOfType<GuestLogin>().AutoLogin = false;
+		World.Do("scene Login");
 		Assert.True(World.Until(() => Active("GoogleButton")));
 		World.Do("click GoogleButton");
 		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
@@ -265,7 +262,7 @@ public class SocialTests : IDisposable
 	{
 		World.Fresh();
 		Signal.UserID = string.Empty;
-		World.Do("scene Loader");
+		World.SignUp(first: "Loader");
 		Assert.True(World.Until(() => SceneManager.GetActiveScene().name == "MainMenu" && Fox.Instance.isLogin, 30));
 		World.Do("wait 0.1");
 		string log = World.Log.ToString();

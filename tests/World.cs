@@ -125,6 +125,21 @@ public static class World
 	}
 
 	/// <summary>
+	/// A first start from the scene given: once connected, Login shows the sign-in choices and the player
+	/// picks one (the guest unless another button is named).
+	/// </summary>
+	public static void SignUp(string button = "GuestButton", string first = "Login")
+	{
+		Do("scene " + first);
+		Xunit.Assert.True(Until(() =>
+		{
+			LoginSystem login = Object.FindObjectOfType<LoginSystem>();
+			return login != null && login.mobileProviders.activeSelf;
+		}, 30), "no sign-in choices");
+		Do("click " + button);
+	}
+
+	/// <summary>
 	/// The text of a UI Text or TextMesh found by name or path.
 	/// </summary>
 	public static string Text(string nameOrPath)

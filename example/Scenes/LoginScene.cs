@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sign-in: connects to the server, signs in with the saved provider (a new player becomes a guest by
-/// itself), syncs the prefs and goes on to the main menu. Offline play skips all of it.
+/// Sign-in: connects to the server, signs in with the saved provider (with none, the player picks one
+/// from the provider panel), syncs the prefs and goes on to the main menu. Offline play skips all of it.
 /// </summary>
 public static class LoginScene
 {
@@ -15,7 +15,6 @@ public static class LoginScene
 
 		GuestLogin guest = global::Build.Add<GuestLogin>("GuestLogin", root);
 		guest.providerID = "Guest";
-		guest.AutoLogin = true;
 		GoogleLogin google = global::Build.Add<GoogleLogin>("GoogleLogin", root);
 		google.providerID = "Google";
 		FacebookLogin facebook = global::Build.Add<FacebookLogin>("FacebookLogin", root);

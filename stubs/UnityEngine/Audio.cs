@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioClip and AudioSource; nothing is heard, only the timing is kept.
+// Stand-in for the Unity engine: AudioClip, AudioSource and AudioListener; nothing is heard, only the timing and the volume are kept.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -11,6 +11,12 @@ namespace UnityEngine
 		{
 			return new AudioClip { name = name, length = length };
 		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		/// <summary>The master volume of every source, 0 to 1.</summary>
+		public static float volume = 1f;
 	}
 
 	public class AudioSource : Behaviour
