@@ -145,8 +145,7 @@ public class AccountTests
 		Assert.Equal(128, avatar.texture.height);
 
 		Provider(provider, id + "|Ann|" + photo, data);
-		World.SignUp();
-		World.Do("wait 3");
+		World.Do("scene Login", "wait 3");
 		Assert.True("MainMenu" == Scene, World.Log.ToString());
 		Assert.Equal(login, Fox.Instance.login);
 		Assert.Equal(Tools.CalculateMD5Hash(login + "<PASSWORD_SALT>"), Fox.Instance.password);

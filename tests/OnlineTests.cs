@@ -339,25 +339,15 @@ public class OnlineTests : IDisposable
 		World.Do("click ExitButton", "wait 1");
 		Match("PlayChamp", 2, -10001);
 		World.Do("click LeaveButton", "click LeaveYes");
+		Assert.True(Pump(() => Shown("EndContent")));
+		World.Do("click ExitButton");
 
-		SFSObject table = null, score = null;
-		Fox.Instance.OnGetTableChamp += t => table = t;
-		Fox.Instance.OnGetScoreChamp += t => score = t;
-		Fox.Instance.GetTable(ChampionshipController.ChampIDSaver);
-		Fox.Instance.GetScoreChamp();
-		Assert.True(Pump(() => table != null && score != null));
-		Assert.Equal(25, score.GetInt("Score"));
-		ISFSObject row = null;
-		foreach (ISFSObject u in table.GetSFSArray("Users")) if (u.GetUtfString("Login") == Users.User1.Login) row = u;
-		Assert.Equal(new[] { 25, 1, 1 }, new[] { row.GetInt("Score"), row.GetInt("Wins"), row.GetInt("Loses") });
-
-		ChampUser user = new GameObject("Row").AddComponent<ChampUser>();
-		user.NameText = new GameObject("Name").AddComponent<UnityEngine.UI.Text>();
-		user.ScoreText = new GameObject("Score").AddComponent<UnityEngine.UI.Text>();
-		user.IsCustomScoreText = true;
-		user.colorMyText = new Color32(255, 200, 0, 255);
-		user.Set(row.GetUtfString("Login"), row.GetUtfString("Name"), 25, 1, 1, 0, 0, row.GetInt("Position"));
-		Assert.Equal(Loc.Get("ВЫ НАБРАЛИ") + "\n25 " + Loc.Get("ОЧКОВ"), user.ScoreText.text);
-		Assert.Equal((Color)user.colorMyText, user.NameText.color);
+		// Back in the menu the table shows this player first (25 points, a win, a loss), its row coloured.
+		Loc.DefaultLanguage = SystemLanguage.English;
+		Assert.True(Pump(() => Shown("ChampUser(Clone)")));
+		ChampUser first = Program.Find("Canvas/Championship/Table/ChampUser(Clone)").GetComponent<ChampUser>();
+		Assert.Equal("1 25 1 1", first.PositionText.text + " " + first.ScoreText.text + " " + first.WinsText.text + " " + first.LosesText.text);
+		Assert.Equal((Color)first.colorMyText, first.NameText.color);
+		Assert.True(Pump(() => World.Text("Canvas/Championship/MyScore/Score") == "YOU SCORED\n25 POINTS"));
 	}
 }

@@ -27,6 +27,7 @@ public static class MainMenuScene
 		DailyBonusPanel(canvas);
 		DailyTaskPanel(canvas);
 		Friends(canvas);
+		Championship(canvas);
 		Modals(canvas);
 		Window(canvas);
 
@@ -324,6 +325,32 @@ public static class MainMenuScene
 		Scenes.Label("Label", fc.RemoveObject, "Удалить");
 		fc.RemoveObject.SetActive(false);
 		friends.FriendCardPrefab = card;
+	}
+
+	/// <summary>
+	/// The championship table: a row a player (a copy of the ChampUser prefab, the own row coloured), and the
+	/// player's own score.
+	/// </summary>
+	static void Championship(GameObject canvas)
+	{
+		ChampionshipController champ = global::Build.Add<ChampionshipController>("Championship", canvas, -4, -1);
+		Scenes.Label("Title", champ.gameObject, "Чемпионат", 0, 1);
+		champ.Table = global::Build.Obj("Table", champ.gameObject).transform;
+		champ.MyScore = global::Build.Add<ChampUser>("MyScore", champ.gameObject, 0, -1);
+		champ.MyScore.ScoreText = global::Build.Text("Score", champ.MyScore.gameObject);
+		champ.MyScore.IsCustomScoreText = true;
+
+		GameObject row = global::Build.Prefab("ChampUser");
+		ChampUser user = row.AddComponent<ChampUser>();
+		user.PositionText = global::Build.Text("Position", row, "", -3, 0);
+		user.NameText = global::Build.Text("Name", row, "", -2, 0);
+		user.WinsText = global::Build.Text("Wins", row, "", 0, 0);
+		user.LosesText = global::Build.Text("Loses", row, "", 0.5f, 0);
+		user.GoalsText = global::Build.Text("Goals", row, "", 1, 0);
+		user.GoalsLostText = global::Build.Text("GoalsLost", row, "", 1.5f, 0);
+		user.ScoreText = global::Build.Text("Score", row, "", 2, 0);
+		user.colorMyText = new Color32(255, 200, 0, 255);
+		champ.ChampUserPrefab = row;
 	}
 
 	/// <summary>
