@@ -37,6 +37,18 @@ public class AccountTests
 		return PlayerPrefs.Folder;
 	}
 
+	/// <summary>
+	/// A first start on a fresh device: Google or Facebook is picked from the sign-in choices and the menu opens.
+	/// </summary>
+	static string SignUpWith(string provider, string player)
+	{
+		string data = Provider(provider, player);
+		World.SignUp(provider + "Button");
+		World.Do("wait 2");
+		Assert.True("MainMenu" == Scene, World.Log.ToString());
+		return data;
+	}
+
 	[Theory]
 	[InlineData("1", true)]
 	[InlineData("0", true)]
@@ -129,11 +141,7 @@ public class AccountTests
 		Texture2D t = new Texture2D(200, 150);
 		File.WriteAllBytes(photo, t.EncodeToPNG());
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		string data = Provider(provider, id + "|Ann|" + photo);
-		World.SignUp(provider + "Button");
-		World.Do("wait 2");
-
-		Assert.True("MainMenu" == Scene, World.Log.ToString());
+		string data = SignUpWith(provider, id + "|Ann|" + photo);
 		string login = prefix + id;
 		Assert.Equal(login, Prefs.GetString("Login"));
 		Assert.Equal(provider, Prefs.GetString("ProviderID"));
@@ -198,10 +206,7 @@ public class AccountTests
 	public void LogoutRunsTheProvidersLogoutClearsTheProviderAndOpensTheSignInChoices()
 	{
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		Provider("Google", id + "|Bob|");
-		World.SignUp("GoogleButton");
-		World.Do("wait 2");
-		Assert.True("MainMenu" == Scene, World.Log.ToString());
+		SignUpWith("Google", id + "|Bob|");
 
 		World.Do("click LogoutButton");
 		Assert.Contains("[GooglePlay] disconnect", World.Log.ToString());
@@ -241,10 +246,7 @@ public class AccountTests
 	public void PrefsSetOnOneDeviceComeBackOnAnotherThatSignsIntoTheSameAccount()
 	{
 		string id = System.Guid.NewGuid().ToString("N").Substring(0, 8);
-		Provider("Google", id + "|Cid|");
-		World.SignUp("GoogleButton");
-		World.Do("wait 2");
-		Assert.True("MainMenu" == Scene, World.Log.ToString());
+		SignUpWith("Google", id + "|Cid|");
 		Stats.coins = 4321;
 		World.Do("wait 1");
 		Assert.Empty(Prefs.Instance.prefs);
