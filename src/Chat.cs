@@ -100,8 +100,9 @@ public static class Chat
             this.games = games;
             this.goals = goals;
             this.wins = wins;
-            // Local time of creation as HH:mm, e.g. 9:05 becomes "09:05".
-            this.time = DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00");
+            // Local time of creation as HH:mm, e.g. 9:05 becomes "09:05", from one reading of the clock.
+            DateTime now = DateTime.Now;
+            this.time = now.Hour.ToString("00") + ":" + now.Minute.ToString("00");
         }
     }
 }

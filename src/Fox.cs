@@ -90,8 +90,8 @@ public class Fox : MonoBehaviour {
 
   #region Connect/Disconnect/OnConnection/OnDestroy/Login/OnErrorLogin
   public void Connect() {//Подключение
-    // Listeners are removed before the old socket is dropped, so the disconnect of the previous
-    // connection does not fire OnConnectionLost and schedule yet another Connect.
+    // The disconnect of the previous connection still raises CONNECTION_LOST (reason "manual"), queued
+    // until the listeners are back; OnConnectionLost ignores it, so it schedules no other Connect.
     RemoveListener();
     if (smartFox != null) {
       smartFox.Disconnect();
@@ -151,11 +151,12 @@ public class Fox : MonoBehaviour {
   }
 
   void OnConnectionLost(BaseEvent evt) {
+    if ((string)evt.Params["reason"] == ClientDisconnectionReason.MANUAL) return;
     isConnected = false;
     OnConnectionToServer(false);
     // Reconnects 5 seconds after a drop. Connect keeps login and password, and isLogin stays true,
     // so OnConnection logs in again with the stored credentials. Disconnect clears all of these
-    // first, so a deliberate disconnect never reconnects by itself.
+    // first, and a deliberate disconnect, reported as "manual", never reconnects by itself.
     Invoke("Connect", 5f);
   }
   void OnLogin(BaseEvent evt) {

@@ -108,7 +108,7 @@ public class FriendManager : MonoBehaviour
         {
             foreach (var friend in Friends)
             {
-                if (friend.Login == user.login)
+                if (friend != null && friend.Login == user.login)
                 {
                     // The stored name is kept, and the login and id come from the server reply.
                     friend.Set(user.login, user.id, friend.Name, !user.online);

@@ -49,7 +49,8 @@ public class ImageWWW : MonoBehaviour {
         yield return www;
         if (www.isDone)
         {
-            // On a download error the callback never runs, but the object is still destroyed.
+            // On a download error the callback never runs, but the pending mark is cleared and the
+            // object is still destroyed.
             if (www.error == string.Empty || www.error == null)
             {
                 // The pending mark is cleared before the size check, so a later request for this
@@ -80,6 +81,10 @@ public class ImageWWW : MonoBehaviour {
                         action(null);
                     }
                 }
+            }
+            else
+            {
+                PhotoCache.RemoveQuery(login);
             }
             Destroy(gameObject);
         }

@@ -24,7 +24,8 @@ public class InvitationReplyModal : MonoBehaviour {
 
     private void OnInvitation(string name, Sfs2X.Entities.Invitation.Invitation ivt)
     {
-        // Only one invitation is shown at a time.
+        // Only one invitation is shown at a time; one that arrives meanwhile is refused, and the shown
+        // one stays.
         if(!content.activeSelf)
         {
             content.SetActive(true);
@@ -33,7 +34,7 @@ public class InvitationReplyModal : MonoBehaviour {
         }
         else
         {
-            Refuse();
+            Fox.Instance.RefuseInvitation(ivt);
         }
     }
 

@@ -78,13 +78,14 @@ public class LoginSystem : MonoBehaviour {
 		message.text = mess;
 		
 		timeToCloseMessage = Time.time + 5;
-		if (Time.time > timeToCloseMessage)
-			Invoke("CloseMessage", 5);
+		Invoke("CloseMessage", 5);
 	}
 	
 	// закрываем форму
 	private void CloseMessage() {
-		messageLine.SetActive(false);
+		// Only the timer of the latest message closes the line.
+		if (Time.time >= timeToCloseMessage)
+			messageLine.SetActive(false);
 	}
 	
 	// ошибка при входе или регистрации
@@ -189,6 +190,7 @@ public class LoginSystem : MonoBehaviour {
 		foreach (AdapterLogin adapter in adapters) {
 			adapter.OnRegistered -= Registration;
 			adapter.OnLogin -= Login;
+			adapter.OnError -= Error;
 		}
 		
 		Fox.Instance.OnGetPref -= OnGetPref;

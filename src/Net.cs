@@ -144,6 +144,7 @@ public class Net:MonoBehaviour {
 	// очистка события
 	private void OnDestroy() {
 		Fox.Instance.OnUpdateData -= ReciveData;
+		Fox.Instance.OnLeaveRoomUser -= OnLeaveRoomUser;
 	}
 	
 	// активация втоматических событий обмена

@@ -319,7 +319,7 @@ public class NetObject : MonoBehaviour {
 			Net.instance.OnObjectMessage -= AddAction;
 	}
 
-	void OnCollision2D(Collider2D obj)
+	void OnCollisionEnter2D(Collision2D obj)
 	{
 		Sync();
 	}
@@ -336,9 +336,9 @@ public class NetObject : MonoBehaviour {
 				// has elapsed; values above 1 are not clamped here.
 				float offset = 1f - (lerpRotTimeNew - Time.time) / (1f / sentRate);
 
-		    	// A target with zero z component is treated as no packet received yet, which
+		    	// A target still all zero (z and w) is treated as no packet received yet, which
 		    	// leaves rotation untouched.
-		    	if(lerpRotQuartNew.z != 0f)
+		    	if(lerpRotQuartNew.z != 0f || lerpRotQuartNew.w != 0f)
 				{
 					Quaternion rot = Quaternion.Lerp(lerpRotQuartOld, lerpRotQuartNew, offset);
 

@@ -65,8 +65,8 @@ public class ShareButton : MonoBehaviour {
 
     void CallBackFacebook(IShareResult result)
     {
-        // Checks only that PostId differs from an empty string.
-        if (result.PostId != string.Empty)
+        // A cancelled or failed share leaves PostId null or empty.
+        if (!string.IsNullOrEmpty(result.PostId))
         {
             AndroidGoogleAnalytics.Instance.SendEvent("ShareButtonSend", "ShareButtonSend", "Facebook");
             AndroidGoogleAnalytics.Instance.SendView("ShareButtonSend");

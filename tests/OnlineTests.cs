@@ -274,6 +274,12 @@ public class OnlineTests : IDisposable
 		World.Do("scene MainMenu");
 		invite();
 		Assert.True(Pump(() => Shown("InviteRefuse")));
+		// A second invitation meanwhile is refused, and the first stays shown.
+		Rival second = new Rival();
+		second.sfs.Send(new InviteUsersRequest(new List<object> { new SFSUser(id, "") }, 30, Obj("Name", "Second")));
+		Assert.True(Pump(() => second.Count(SFSEvent.INVITATION_REPLY) == 1));
+		Assert.Equal(InvitationReply.REFUSE, second.Event<InvitationReply>(SFSEvent.INVITATION_REPLY, "reply"));
+		Assert.Equal(1, r.Count(SFSEvent.INVITATION_REPLY));
 		Assert.Contains("Rival", World.Text("Canvas/InvitationReplyModal/Content/Info"));
 		World.Do("click InviteRefuse");
 		Assert.True(Pump(() => r.Count(SFSEvent.INVITATION_REPLY) == 2));

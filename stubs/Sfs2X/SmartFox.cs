@@ -24,6 +24,11 @@ namespace Sfs2X.Util
 		public int Port { get; set; } = 9933;
 		public string Zone { get; set; } = string.Empty;
 	}
+
+	public static class ClientDisconnectionReason
+	{
+		public const string MANUAL = "manual";
+	}
 }
 
 namespace Sfs2X.Protocol
@@ -111,7 +116,9 @@ namespace Sfs2X
 	/// The client. Connect opens the socket on a background thread, which reads the server's messages.
 	/// With ThreadSafeMode each message waits in a queue and is raised as an event (and applied to the
 	/// joined rooms) only in ProcessEvents, on the caller's thread; without it, on the socket thread.
-	/// A deliberate Disconnect raises nothing; a socket that closes by itself raises CONNECTION_LOST.
+	/// A socket that closes by itself raises CONNECTION_LOST; a deliberate Disconnect of an open socket raises
+	/// it too, with the reason "manual", queued for whoever listens when ProcessEvents runs; messages still
+	/// queued from the old socket are dropped.
 	/// </summary>
 	public class SmartFox
 	{
@@ -160,6 +167,7 @@ namespace Sfs2X
 		public void Disconnect()
 		{
 			TcpClient old;
+			Action lost = null;
 			lock (sync)
 			{
 				generation++;
@@ -168,9 +176,12 @@ namespace Sfs2X
 				client = null;
 				stream = null;
 				mySelf = null;
+				if (old != null) lost = () => Raise(SFSEvent.CONNECTION_LOST, "reason", ClientDisconnectionReason.MANUAL);
+				if (lost != null && ThreadSafeMode) queue.Enqueue(lost);
 			}
 			if (old != null) old.Dispose();
 			RoomManager.Clear();
+			if (lost != null && !ThreadSafeMode) lost();
 		}
 
 		public void Send(BaseRequest request)
