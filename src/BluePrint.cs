@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 
 public class BluePrint : MonoBehaviour {
@@ -69,12 +70,12 @@ public class BluePrint : MonoBehaviour {
 			if(reader.Name == "pos"){
 
 				// Every pos element must carry numeric id, pos, x and y attributes or parsing
-				// throws.
+				// throws. x and y are read with a '.' decimal point whatever the device's culture.
 				int tid = int.Parse(reader.GetAttribute("id"));
 				if(tid == id)
 				{
 					int posI = int.Parse(reader.GetAttribute("pos"));
-					Vector2 pos = new Vector2( float.Parse(reader.GetAttribute("x")), float.Parse(reader.GetAttribute("y")));
+					Vector2 pos = new Vector2( float.Parse(reader.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(reader.GetAttribute("y"), CultureInfo.InvariantCulture));
 					// The pos attribute must be a valid index into positions.
 					positions[posI] = pos;
 				}
@@ -87,7 +88,7 @@ public class BluePrint : MonoBehaviour {
 	void Update () {
 		if (isMoveToBluePrintPosition == true) {
 			// Goes from 0 at the start to 1 after 0.5s, so the slide takes half a second.
-			float delta = 1f - (timeBluePrintPosition - Time.time) / 1f;		
+			float delta = 1f - (timeBluePrintPosition - Time.time) / 0.5f;		
 			if(delta <=1f){
 				transform.localPosition = Vector3.Lerp(oldBluePrintPosition,BluePrintPosition,delta);
 			}else{
@@ -109,7 +110,7 @@ public class BluePrint : MonoBehaviour {
 			int i = 0;
 			posStr = string.Empty;
 			foreach (Vector2 pos in positions) {
-				posStr+="<pos id=\""+id+"\" pos=\""+i+"\" x=\""+pos.x+"\" y=\""+pos.y+"\"/>\n";
+				posStr+="<pos id=\""+id+"\" pos=\""+i+"\" x=\""+pos.x.ToString(CultureInfo.InvariantCulture)+"\" y=\""+pos.y.ToString(CultureInfo.InvariantCulture)+"\"/>\n";
 				i++;
 			}
 			// Appends rather than overwrites, so each save adds another Positions block.

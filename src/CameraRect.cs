@@ -6,14 +6,15 @@ public class CameraRect : MonoBehaviour {
 	public Camera cam;
 
 	/// <summary>
-	/// Keeps only the first instance; a later duplicate destroys its GameObject, yet the field is
-	/// still reassigned to it.
+	/// Keeps only the first instance; a later duplicate destroys its GameObject and leaves the field
+	/// as it is.
 	/// </summary>
 	void Awake()
 	{
 		if(instance != null)
 		{
 			DestroyObject(gameObject);
+			return;
 		}
 
 		instance = this;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Daily bonus.
@@ -99,13 +100,14 @@ public class DailyBonus : MonoBehaviour {
 		// On the first run there is no stored date, so today is used. The gap is then zero and the
 		// else branch starts day 0.
 		if(_lastGetBonus == string.Empty)
-			_lastGetBonus = DateTime.Now.ToString("MM/dd/yyyy");
+			_lastGetBonus = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
-		string _now = DateTime.Now.ToString("MM/dd/yyyy");
+		// Dates are written and read month first with '/', whatever the device's culture.
+		string _now = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
 		// The gap is taken from midnight of the stored date to now, so any time on the next
 		// calendar day counts as 1.
-		if((DateTime.Now - DateTime.Parse(_lastGetBonus)).Days == 1)
+		if((DateTime.Now - DateTime.Parse(_lastGetBonus, CultureInfo.InvariantCulture)).Days == 1)
 		{							
 			_numDay++;
 			// After day seven the streak wraps to day 0.

@@ -340,11 +340,11 @@ public class DailyTask : MonoBehaviour
 
 	/// <summary>
 	/// Marks the bonus as taken and saves right after paying, so a restart on the same day keeps it
-	/// from being paid again.
+	/// from being paid again; a bonus already taken is not paid again.
 	/// </summary>
 	public void GetBonus()
 	{
-		if (template != null)
+		if (template != null && !template.isGetBonus)
 		{
 			template.bonus.Get();
 			template.isGetBonus = true;

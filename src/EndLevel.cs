@@ -123,7 +123,7 @@ public class EndLevel : MonoBehaviour
 		photoPlayer2.sprite = defSprite;
 		winText.text = string.Empty;
 		Coins1.gameObject.SetActive(false);
-		Coins1.gameObject.SetActive(false);
+		Coins2.gameObject.SetActive(false);
 		Bid.text = string.Empty;
 		content.SetActive(false);
 	}
@@ -207,7 +207,7 @@ public class EndLevel : MonoBehaviour
 		}
 		// Tells this player the opponent asked for a rematch while it still waits for their own
 		// request.
-		if (isPlayer2 && RevanchCount < 2)
+		if (isPlayer2 && RevanchCount == 1)
 		{
 			revanchMessage.SetTrigger("show");
 		}

@@ -45,7 +45,7 @@ public class OpenGame : MonoBehaviour {
 		if (energyText!=null) energyText.text = energy.ToString();
 
 		if (isManualConfig==false){
-			if (Stats.coins < bid && Stats.energy < energy)
+			if (Stats.coins < bid || Stats.energy < energy)
 				button.interactable = false;
 			else button.interactable = true;
 		}

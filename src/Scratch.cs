@@ -62,7 +62,7 @@ public class Scratch : MonoBehaviour
 		while (num7 > 0)
 		{
 			num7--;
-			tex.SetPixel((int)num10, (int)num11, new Color(255f, 255f, 255f, 50f));
+			tex.SetPixel((int)num10, (int)num11, new Color(255f, 255f, 255f, 50f / 255f));
 			num10 += num8;
 			num11 += num9;
 		}

@@ -57,17 +57,14 @@ public class Tutorial : MonoBehaviour
     void Update()
     {
         bool isFind = false;
-        // A body counts as moving only when both velocity parts are above 0.01, so straight
-        // horizontal or vertical motion is ignored.
+        // A body counts as moving while either velocity part is above 0.01, so straight
+        // horizontal or vertical motion counts too.
         foreach(var v in rigs)
         {
-            if(Mathf.Abs(v.velocity.x) > 0.01f)
+            if(Mathf.Abs(v.velocity.x) > 0.01f || Mathf.Abs(v.velocity.y) > 0.01f)
             {
-                if (Mathf.Abs(v.velocity.y) > 0.01f)
-                {
-                    isFind = true;
-                    Config.isMotion = true;
-                }
+                isFind = true;
+                Config.isMotion = true;
             }
         }
 

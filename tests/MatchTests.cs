@@ -270,13 +270,14 @@ public class MatchTests
 	}
 
 	// Player 1 stands in the line-up chosen in the shop (0 when the choice is out of range), Player 2 in
-	// line-up 0 turned round the centre.
+	// line-up 0 turned round the centre; the file is read the same where the culture writes a decimal comma.
 	[Theory]
-	[InlineData(2, -1.5f, 0)]
-	[InlineData(7, -2, -1.2f)]
-	public void TheLineUpIsTheSelectedOneAndMirroredForPlayer2(int selected, float x4, float y4)
+	[InlineData(2, -1.5f, 0, "ru-RU")]
+	[InlineData(7, -2, -1.2f, "")]
+	public void TheLineUpIsTheSelectedOneAndMirroredForPlayer2(int selected, float x4, float y4, string culture)
 	{
 		Match(Session.eType.trening);
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(culture);
 		Prefs.SetInt("selectedPosition", selected);
 		World.Do("scene Game", "wait 0.1");
 		Assert.Equal(new Vector2(x4, y4), Pos("P1_4"));
@@ -379,5 +380,22 @@ public class MatchTests
 		World.Do("wait 5.1");
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.True(Logged("unlock achievement ACHIEVEMENT_ID"));
+	}
+
+	[Fact]
+	public void TheTutorialSetsTheStepUpAgainOnlyOnceANearlyStraightShotHasStopped()
+	{
+		World.Fresh();
+		World.Do("scene Tutorial", "wait 0.1");
+		Tutorial tutorial = Object.FindObjectOfType<Tutorial>();
+		World.Do(DragBy("P1_0", 0.05f, -1.3f));
+		float last = 0;
+		Assert.True(World.Until(() =>
+		{
+			if (tutorial.isShow) return true;
+			last = System.Math.Max(tutorial.rigs[0].velocity.magnitude, tutorial.rigs[1].velocity.magnitude);
+			return false;
+		}, 15));
+		Assert.True(last < 0.015f, "still moving at " + last);
 	}
 }

@@ -32,7 +32,7 @@ public class MenuTests
 
 	static string Sprite(string path) { return Obj(path).GetComponent<UnityEngine.UI.Image>().sprite.name; }
 
-	static string Day(int ago) { return DateTime.Now.AddDays(-ago).ToString("MM/dd/yyyy"); }
+	static string Day(int ago) { return DateTime.Now.AddDays(-ago).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture); }
 
 	// A fresh start in the menu: the prefs seeded by StatInMainMenu, the tutorial seen, English labels.
 	static string Menu(string data = null)
@@ -135,16 +135,18 @@ public class MenuTests
 		Assert.Equal("7", Text("Energy"));
 	}
 
+	// The stored date reads the same on a device whose culture puts the day first.
 	[Theory]
-	[InlineData(1, 2, 3)]
-	[InlineData(1, 6, 0)]
-	[InlineData(3, 4, 0)]
-	[InlineData(0, 4, -1)]
-	public void DailyBonusStreakFollowsTheCalendar(int daysAgo, int lastDay, int expected)
+	[InlineData(1, 2, 3, "en-GB")]
+	[InlineData(1, 6, 0, "")]
+	[InlineData(3, 4, 0, "")]
+	[InlineData(0, 4, -1, "")]
+	public void DailyBonusStreakFollowsTheCalendar(int daysAgo, int lastDay, int expected, string culture)
 	{
 		World.Fresh();
 		Prefs.SetString("daySevenDays", Day(daysAgo));
 		Prefs.SetInt("numDayFromSevenDays", lastDay);
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(culture);
 		Assert.Equal(expected, DailyBonus.GetDay());
 		Assert.Equal(-1, DailyBonus.GetDay());
 	}

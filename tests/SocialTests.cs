@@ -363,9 +363,14 @@ public class SocialTests : IDisposable
 		s.SetPixel(new Vector2(0, 0));
 		Assert.Same(s.pole, spr.sprite);
 		Assert.Equal(new Color(0, 0, 0, 1), black.GetPixel(0, 0));
-		int white = 0;
-		for (int y = 0; y < 10; y++) for (int x = 0; x < 20; x++) if (s.tex.GetPixel(x, y) == new Color(1, 1, 1, 1)) white++;
-		Assert.Equal(5 + 4, white);
+		int white = 0, line = 0;
+		for (int y = 0; y < 10; y++) for (int x = 0; x < 20; x++)
+			{
+				if (s.tex.GetPixel(x, y) == new Color(1, 1, 1, 1)) white++;
+				if (s.tex.GetPixel(x, y) == new Color(1, 1, 1, 50f / 255f)) line++;
+			}
+		Assert.Equal(4, white);
+		Assert.Equal(5, line);
 		Assert.Equal(new Color(1, 1, 1, 1), s.tex.GetPixel(10, 5));
 
 		string file = Path.Combine(World.NewFolder(), "w.png");

@@ -78,6 +78,7 @@ public static class World
 	public static void Fresh(string data = null)
 	{
 		EngineLoop.Reset();
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Log.GetStringBuilder().Clear();
 		PlayerPrefs.Folder = data ?? NewFolder();
 		if (!registered)
