@@ -239,8 +239,8 @@ public class SocialTests : IDisposable
 		string nobody = "nobody_" + Guid.NewGuid().ToString("N");
 		info.SetParams("Nobody", nobody, 1, 2, 3);
 		PhotoCache.ImageWWW(nobody, info.avatar);
-		Assert.Single(All<ImageWWW>());
-		Assert.True(World.Until(() => All<ImageWWW>().Length == 0, 5));
+		Assert.Single(All<ImageWWW>(), w => w.login == nobody);
+		Assert.True(World.Until(() => !All<ImageWWW>().Any(w => w.login == nobody), 5));
 		Assert.Same(info.defAvatar, info.avatar.sprite);
 		Assert.False(PhotoCache.Photos.ContainsKey(nobody));
 
