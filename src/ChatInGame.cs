@@ -57,10 +57,10 @@ public class ChatInGame : MonoBehaviour {
 
         if (Session.IsOnlineMode())
         {
-            Sfs2X.Entities.Data.SFSObject rww = new Sfs2X.Entities.Data.SFSObject();
-            rww.PutUtfString("CMD", "MessageInGame");
-            rww.PutUtfString("Message", message);
-            Net.AddSystemData(rww);
+            Sfs2X.Entities.Data.SFSObject package = new Sfs2X.Entities.Data.SFSObject();
+            package.PutUtfString("CMD", "MessageInGame");
+            package.PutUtfString("Message", message);
+            Net.AddSystemData(package);
         }
     }
 

@@ -73,40 +73,40 @@ public class DailyTask : MonoBehaviour
 		/// </summary>
 		public bool CheckComplete()
 		{
-			bool flag = false;
+			bool isComplete = false;
 			if (Type == eType.Coins && DailyStat.Coins >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.FWins && DailyStat.FWins >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.FWinsRow && DailyStat.FWinsRow >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.Games && DailyStat.Games >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.Goals && DailyStat.Goals >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.GoalsRow && DailyStat.GoalsRow >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.Wins && DailyStat.Wins >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			if (Type == eType.WinsRow && DailyStat.WinsRow >= Count)
 			{
-				flag = true;
+				isComplete = true;
 			}
-			return flag;
+			return isComplete;
 		}
 
 		/// <summary>
@@ -114,32 +114,32 @@ public class DailyTask : MonoBehaviour
 		/// </summary>
 		public string GetTitle()
 		{
-			string text = string.Empty;
+			string title = string.Empty;
 			if (Type == eType.Coins)
 			{
-				text = Loc.Get("Собери") + "\n" + Count + " " + Loc.Get("монет");
+				title = Loc.Get("Собери") + "\n" + Count + " " + Loc.Get("монет");
 			}
 			if (Type == eType.Wins)
 			{
-				text = Loc.Get("Выиграй в") + "\n" + Count + " " + Loc.Get("играх");
+				title = Loc.Get("Выиграй в") + "\n" + Count + " " + Loc.Get("играх");
 			}
 			if (Type == eType.WinsRow)
 			{
-				text = Loc.Get("Выиграй подряд") + "\n" + Count + " " + Loc.Get("играх");
+				title = Loc.Get("Выиграй подряд") + "\n" + Count + " " + Loc.Get("играх");
 			}
 			if (Type == eType.Games)
 			{
-				text = Loc.Get("Сыграй") + "\n" + Count + " " + Loc.Get("игр");
+				title = Loc.Get("Сыграй") + "\n" + Count + " " + Loc.Get("игр");
 			}
 			if (Type == eType.Goals)
 			{
-				text = Loc.Get("Забей") + "\n" + Count + " " + Loc.Get("мячей");
+				title = Loc.Get("Забей") + "\n" + Count + " " + Loc.Get("мячей");
 			}
 			if (Type == eType.GoalsRow)
 			{
-				text = Loc.Get("Забей подряд") + "\n" + Count + " " + Loc.Get("мячей");
+				title = Loc.Get("Забей подряд") + "\n" + Count + " " + Loc.Get("мячей");
 			}
-			return text;
+			return title;
 		}
 
 		/// <summary>
@@ -148,53 +148,53 @@ public class DailyTask : MonoBehaviour
 		/// </summary>
 		public float GetProgress()
 		{
-			float num = 0f;
+			float progress = 0f;
 			try
 			{
 				if (Type == eType.Coins)
 				{
 					// Float division, so a Count of 0 yields infinity or NaN rather than throwing;
 					// the cap below turns infinity into 1.
-					num = (float)DailyStat.Coins / (float)Count;
+					progress = (float)DailyStat.Coins / Count;
 				}
 				if (Type == eType.FWins)
 				{
-					num = (float)DailyStat.FWins / (float)Count;
+					progress = (float)DailyStat.FWins / Count;
 				}
 				if (Type == eType.FWinsRow)
 				{
-					num = (float)DailyStat.FWinsRow / (float)Count;
+					progress = (float)DailyStat.FWinsRow / Count;
 				}
 				if (Type == eType.Games)
 				{
-					num = (float)DailyStat.Games / (float)Count;
+					progress = (float)DailyStat.Games / Count;
 				}
 				if (Type == eType.Goals)
 				{
-					num = (float)DailyStat.Goals / (float)Count;
+					progress = (float)DailyStat.Goals / Count;
 				}
 				if (Type == eType.GoalsRow)
 				{
-					num = (float)DailyStat.GoalsRow / (float)Count;
+					progress = (float)DailyStat.GoalsRow / Count;
 				}
 				if (Type == eType.Wins)
 				{
-					num = (float)DailyStat.Wins / (float)Count;
+					progress = (float)DailyStat.Wins / Count;
 				}
 				if (Type == eType.WinsRow)
 				{
-					num = (float)DailyStat.WinsRow / (float)Count;
+					progress = (float)DailyStat.WinsRow / Count;
 				}
 			}
 			catch
 			{
 			}
-			print(num);
-			if (num > 1f)
+			print(progress);
+			if (progress > 1f)
 			{
-				num = 1f;
+				progress = 1f;
 			}
-			return num;
+			return progress;
 		}
 
 		public string GetProgressText()
@@ -284,15 +284,15 @@ public class DailyTask : MonoBehaviour
 	{
 		// The month/day/year string is only compared for equality with the stored date, never
 		// parsed.
-		string text = DateTime.Now.ToString("MM/dd/yyyy");
+		string today = DateTime.Now.ToString("MM/dd/yyyy");
 		if (NowDate == string.Empty)
 		{
-			NowDate = text;
+			NowDate = today;
 		}
-		string @string = Prefs.GetString("DateDailyTask");
+		string storedDate = Prefs.GetString("DateDailyTask");
 		// A new day: pick a task, store it, reset the counters. GetRandom returns null if no
 		// template fits the level, and Save then skips writing.
-		if (@string != NowDate)
+		if (storedDate != NowDate)
 		{
 			TaskTemplates taskTemplates = new TaskTemplates();
 			template = taskTemplates.GetRandom(Users.User1.Level);
@@ -306,17 +306,17 @@ public class DailyTask : MonoBehaviour
 			// Same day: rebuild the stored task. Enum.Parse and bool.Parse throw if a stored
 			// string is missing or does not match a name.
 			DailyStat.Load();
-			string @string2 = Prefs.GetString("templateTaskType");
-			int @int = Prefs.GetInt("templateTaskCount");
-			int int2 = Prefs.GetInt("templateTaskLevel");
-			int int3 = Prefs.GetInt("templateTaskBonusCount");
-			string string4 = Prefs.GetString("templateTaskBonusType");
-			string string3 = Prefs.GetString("templateTaskGetBonus");
-			Template.eType type = (Template.eType)Enum.Parse(typeof(Template.eType), @string2);
-			Template.Bonus.eType bonus_eType = (Template.Bonus.eType)Enum.Parse(typeof(Template.Bonus.eType), string4);
-			bool flag = bool.Parse(string3);
-			template = new Template(type, @int, int2, new Template.Bonus(bonus_eType, int3));
-			template.isGetBonus = flag;
+			string typeName = Prefs.GetString("templateTaskType");
+			int count = Prefs.GetInt("templateTaskCount");
+			int level = Prefs.GetInt("templateTaskLevel");
+			int bonusCount = Prefs.GetInt("templateTaskBonusCount");
+			string bonusTypeName = Prefs.GetString("templateTaskBonusType");
+			string getBonusText = Prefs.GetString("templateTaskGetBonus");
+			Template.eType type = (Template.eType)Enum.Parse(typeof(Template.eType), typeName);
+			Template.Bonus.eType bonusType = (Template.Bonus.eType)Enum.Parse(typeof(Template.Bonus.eType), bonusTypeName);
+			bool isGetBonus = bool.Parse(getBonusText);
+			template = new Template(type, count, level, new Template.Bonus(bonusType, bonusCount));
+			template.isGetBonus = isGetBonus;
 		}
 		Hide();
 		SetIcons();

@@ -94,17 +94,17 @@ public class EndLevel : MonoBehaviour
 		// Every share button is hidden first, so only a win shows them again, filled with the
 		// opponent name and score.
 		List<ShareButton> list = shareButtons.FindAll((ShareButton button) => button.isActive);
-		foreach (ShareButton item in list)
+		foreach (ShareButton shareButton in list)
 		{
-			item.gameObject.SetActive(false);
+			shareButton.gameObject.SetActive(false);
 		}
 		if (type == eType.Win)
 		{
 			list = shareButtons.FindAll((ShareButton button) => button.isActive);
-			foreach (ShareButton item2 in list)
+			foreach (ShareButton shareButton in list)
 			{
-				item2.Set(Users.User2.Name, Game.Instance.Score1, Game.Instance.Score2);
-				item2.gameObject.SetActive(true);
+				shareButton.Set(Users.User2.Name, Game.Instance.Score1, Game.Instance.Score2);
+				shareButton.gameObject.SetActive(true);
 			}
 		}
 		RewardButton.SetActive(false);
@@ -215,7 +215,7 @@ public class EndLevel : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)AddFriendBtn)
+		if (AddFriendBtn)
 		{
 			AddFriendBtn.OnPushButton += OnAddFriend;
 		}

@@ -51,13 +51,12 @@ public class Net:MonoBehaviour {
 		XmlReaderSettings settings = new XmlReaderSettings();
 		settings.XmlResolver = null;
 		
-		List<ActionData> ad1 = new List<ActionData>();
-		ad1 = sr.Deserialize(XmlReader.Create(TR, settings)) as List<ActionData>;
+		List<ActionData> actions = sr.Deserialize(XmlReader.Create(TR, settings)) as List<ActionData>;
 		
 		this.IsText = IsText;
 		
 		// разбираем каждый элемент
-		foreach(ActionData a in ad1)
+		foreach(ActionData a in actions)
 		{			
 			long time = nullTime + a.time - snulltime + (long)(buffer*1000f);
 			// если системная информация - значит игра создана, игрок может получить данные, неактивные до исполнения этого действия
@@ -91,8 +90,7 @@ public class Net:MonoBehaviour {
 			
 			
 			//остылка
-			string d = TW.ToString();
-			Fox.Instance.SendRoomData(d, IsText);
+			Fox.Instance.SendRoomData(TW.ToString(), IsText);
 		}
 	}
 	

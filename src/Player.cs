@@ -199,11 +199,11 @@ public class Player : MonoBehaviour
 
             if (isSelected)
             {
-                Vector3 senPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 cursorPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                 // Subtracting 90 points the sight sprite's up axis along the shot, away from the
                 // cursor; a reverse shot turns it round by 180.
-                float angle = Tools.Angle2(transform.position, senPos, 1) - 90;
+                float angle = Tools.Angle2(transform.position, cursorPos, 1) - 90;
                 if (isRevertShot)
                 {
                     angle += 180;
@@ -213,7 +213,7 @@ public class Player : MonoBehaviour
 
                 // Drag length is scaled so 1.4 world units gives d = 3, the full-power cap. Below
                 // 0.9, about 0.42 units, d is 0 and no shot follows.
-                float d = (Vector2.Distance(transform.position, senPos) / 1.4f) * 3;
+                float d = (Vector2.Distance(transform.position, cursorPos) / 1.4f) * 3;
 
                 if (d < 0.9f) {
                     d = 0;
@@ -237,19 +237,19 @@ public class Player : MonoBehaviour
                 d = (d / 3) * aim;
                 if(isShaibaInZone)
                 {
-                    d = 1 * aim;
+                    d = aim;
                 }
 
-                Vector2 v2 = Tools.Angle2Vector(angle + 90, 1) * 0.35f;
-                pricel.transform.position = new Vector2(transform.position.x + v2.x, transform.position.y + v2.y);
+                Vector2 sightOffset = Tools.Angle2Vector(angle + 90, 1) * 0.35f;
+                pricel.transform.position = new Vector2(transform.position.x + sightOffset.x, transform.position.y + sightOffset.y);
                 pricel.transform.localScale = new Vector3(1, d, 1);
 
                 // The held puck is carried 0.8 units in front of the piece and switched to
                 // position sync so it follows the aim.
                 if(isShaibaInZone)
                 {
-                    Vector2 v4 = Tools.Angle2Vector(angle + 90, 1) * 0.8f;
-                    shaiba.transform.position = new Vector2(transform.position.x + v4.x, transform.position.y + v4.y);
+                    Vector2 puckOffset = Tools.Angle2Vector(angle + 90, 1) * 0.8f;
+                    shaiba.transform.position = new Vector2(transform.position.x + puckOffset.x, transform.position.y + puckOffset.y);
                     shaiba.SetLerp();
 
                     zoneShaiba.Hide();
@@ -260,17 +260,17 @@ public class Player : MonoBehaviour
             // direction. A reverse shot aims at the cursor instead.
             if (Input.GetMouseButtonUp(0) && isSelected && Session.GetTryMove())
             {
-                Vector3 senPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                Vector3 toForce = new Vector3((transform.position - senPos).x, (transform.position - senPos).y).normalized;
+                Vector3 cursorPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 toForce = new Vector3((transform.position - cursorPos).x, (transform.position - cursorPos).y).normalized;
                 if (isRevertShot)
                 {
-                    toForce = new Vector3((senPos - transform.position).x, (senPos - transform.position).y).normalized;
+                    toForce = new Vector3((cursorPos - transform.position).x, (cursorPos - transform.position).y).normalized;
                 }
 
                 // Same clamps as the sight but in a different order: with the puck in the zone,
                 // dist is set to 3 before the dead zone check, so a short drag still fires at full
                 // power.
-                float dist = (Vector2.Distance(transform.position, senPos) / 1.4f) * 3;
+                float dist = (Vector2.Distance(transform.position, cursorPos) / 1.4f) * 3;
                 if (isShaibaInZone)
                 {
                     dist = 3;
@@ -288,24 +288,24 @@ public class Player : MonoBehaviour
 
                 if (dist >= 0.9f)
                 {
-                    float f = 0;
+                    float megaShotBonus = 0;
                     if (isMegaShot)
                     {
-                        f = 50;
+                        megaShotBonus = 50;
                         touchMenu.MegaShotUsed();
                     }
                     // Impulse = (dist/3*160 + team force bonus + 50 for a power shot) *
                     // curve(dist/3). Full drag, Force 1, no power shot gives 160 * curve(1).
-                    Vector3 force = toForce * ((((dist / 3) * 160) + this.force + f) * curveForce.Evaluate(dist / 3));
+                    Vector3 impulse = toForce * ((((dist / 3) * 160) + force + megaShotBonus) * curveForce.Evaluate(dist / 3));
 
                     // Very weak impulses are multiplied by 3.5 so a short flick still moves the
                     // piece visibly.
-                    if(Mathf.Abs(force.x) <= 0.6f && Mathf.Abs(force.y) <= 0.6f)
+                    if(Mathf.Abs(impulse.x) <= 0.6f && Mathf.Abs(impulse.y) <= 0.6f)
                     {
-                        force *= 3.5f;
+                        impulse *= 3.5f;
                     }
 
-                    rig.AddForce(force, ForceMode2D.Impulse);
+                    rig.AddForce(impulse, ForceMode2D.Impulse);
 
                     activeCircle.SetActive(false);
 
@@ -327,11 +327,11 @@ public class Player : MonoBehaviour
                     // simulate the same shot.
                     if (Session.IsOnlineMode())
                     {
-                        ISFSObject go = new SFSObject();
-                        go.PutUtfString("CMD", "Force");
-                        go.PutFloat("x", force.x);
-                        go.PutFloat("y", force.y);
-                        Net.AddData(GetComponent<NetObject>().SendID, go);
+                        ISFSObject package = new SFSObject();
+                        package.PutUtfString("CMD", "Force");
+                        package.PutFloat("x", impulse.x);
+                        package.PutFloat("y", impulse.y);
+                        Net.AddData(GetComponent<NetObject>().SendID, package);
                     }
                 }
             }
@@ -376,8 +376,8 @@ public class Player : MonoBehaviour
         {
             isLayerActive = true;
 
-            Collider2D[] cs = transform.GetComponentsInChildren<Collider2D>();
-            foreach(Collider2D c in cs)
+            Collider2D[] colliders = transform.GetComponentsInChildren<Collider2D>();
+            foreach(Collider2D c in colliders)
             {
                 c.enabled = true;
             }
@@ -387,8 +387,8 @@ public class Player : MonoBehaviour
         {
             isLayerActive = false;
 
-            Collider2D[] cs = transform.GetComponentsInChildren<Collider2D>();
-            foreach (Collider2D c in cs)
+            Collider2D[] colliders = transform.GetComponentsInChildren<Collider2D>();
+            foreach (Collider2D c in colliders)
             {
                 c.enabled = false;
             }
@@ -404,7 +404,7 @@ public class Player : MonoBehaviour
             volume = 1;
         }
 
-        float soundPower = (volume * 0.7f) / 1;
+        float soundPower = volume * 0.7f;
 
         if (collision.collider.tag == "Player")
         {

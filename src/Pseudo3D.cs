@@ -21,14 +21,11 @@ public class Pseudo3D : MonoBehaviour {
 	void Update () {
 		transform.position = transform.parent.transform.position + new Vector3(0,offsetY);
 		if(isY){
-			float r = 0;
 			// The angle is 180 + x*m degrees. With m=8 and d=4, x=0 gives offset (0, -0.25), and
 			// x=11.25 gives (-0.25, 0).
-			float _a = transform.position.x*m;
-			r = _a;
-			radius = r;
-			Vector2 newP = Angle2Vector(180+radius,0)/d;
-			transform.position = transform.parent.transform.position + new Vector3(newP.x,newP.y);	
+			radius = transform.position.x*m;
+			Vector2 offset = Angle2Vector(180+radius,0)/d;
+			transform.position = transform.parent.transform.position + new Vector3(offset.x,offset.y);	
 			transform.rotation = transform.parent.transform.rotation;
 		}
 	}
@@ -47,8 +44,6 @@ public class Pseudo3D : MonoBehaviour {
 			y = Mathf.Sin(angle*Mathf.Deg2Rad);
 		}
 		
-		Vector2 new_angle = new Vector2(x, y);
-		
-		return new_angle;
+		return new Vector2(x, y);
 	}
 }

@@ -15,9 +15,9 @@ public class Revanch : MonoBehaviour {
 	{		
 		if (!isPushed)
 		{
-			SFSObject sFSObject = new SFSObject();
-			sFSObject.PutUtfString("CMD", "Revanch");
-			Net.AddSystemData(sFSObject);		    		
+			SFSObject package = new SFSObject();
+			package.PutUtfString("CMD", "Revanch");
+			Net.AddSystemData(package);		    		
 
 			EndLevel.Instance.Revanch();
 			isPushed = true;

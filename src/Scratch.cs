@@ -33,38 +33,38 @@ public class Scratch : MonoBehaviour
 	/// </summary>
 	public void SetLine(Vector2 pos1, Vector2 pos2)
 	{
-		float f = Mathf.Abs(zero.x - pos1.x);
-		float f2 = Mathf.Abs(zero.y - pos1.y);
+		float startDx = Mathf.Abs(zero.x - pos1.x);
+		float startDy = Mathf.Abs(zero.y - pos1.y);
 		// zero is taken as one corner of the area, which spans twice its magnitude; y is flipped
 		// because texture rows count from the bottom.
-		int num = (int)(f * (float)tex.width / Mathf.Abs(zero.x * 2f));
-		int num2 = (int)((float)tex.height - f2 * (float)tex.height / Mathf.Abs(zero.y * 2f));
-		float f3 = Mathf.Abs(zero.x - pos2.x);
-		float f4 = Mathf.Abs(zero.y - pos2.y);
-		int num3 = (int)(f3 * (float)tex.width / Mathf.Abs(zero.x * 2f));
-		int num4 = (int)((float)tex.height - f4 * (float)tex.height / Mathf.Abs(zero.y * 2f));
-		int num5 = Mathf.Abs(num - num3);
-		int num6 = Mathf.Abs(num2 - num4);
+		int x1 = (int)(startDx * tex.width / Mathf.Abs(zero.x * 2f));
+		int y1 = (int)(tex.height - startDy * tex.height / Mathf.Abs(zero.y * 2f));
+		float endDx = Mathf.Abs(zero.x - pos2.x);
+		float endDy = Mathf.Abs(zero.y - pos2.y);
+		int x2 = (int)(endDx * tex.width / Mathf.Abs(zero.x * 2f));
+		int y2 = (int)(tex.height - endDy * tex.height / Mathf.Abs(zero.y * 2f));
+		int dx = Mathf.Abs(x1 - x2);
+		int dy = Mathf.Abs(y1 - y2);
 		// Steps along the longer axis, one pixel per step; e.g. from (0,0) to (4,2) it paints 5
 		// pixels.
-		int num7 = Mathf.Max(num5, num6);
-		if (num7 == 0)
+		int steps = Mathf.Max(dx, dy);
+		if (steps == 0)
 		{
-			tex.SetPixel(num, num2, new Color(255f, 255f, 255f));
+			tex.SetPixel(x1, y1, new Color(255f, 255f, 255f));
 			tex.Apply();
 			return;
 		}
-		double num8 = (double)(num3 - num) / num7;
-		double num9 = (double)(num4 - num2) / num7;
-		double num10 = num;
-		double num11 = num2;
-		num7++;
-		while (num7 > 0)
+		double stepX = (double)(x2 - x1) / steps;
+		double stepY = (double)(y2 - y1) / steps;
+		double x = x1;
+		double y = y1;
+		steps++;
+		while (steps > 0)
 		{
-			num7--;
-			tex.SetPixel((int)num10, (int)num11, new Color(255f, 255f, 255f, 50f / 255f));
-			num10 += num8;
-			num11 += num9;
+			steps--;
+			tex.SetPixel((int)x, (int)y, new Color(255f, 255f, 255f, 50f / 255f));
+			x += stepX;
+			y += stepY;
 		}
 		tex.Apply();
 	}
@@ -74,14 +74,14 @@ public class Scratch : MonoBehaviour
 	/// </summary>
 	public void SetPixel(Vector2 pos)
 	{
-		float f = Mathf.Abs(zero.x - pos.x);
-		float f2 = Mathf.Abs(zero.y - pos.y);
-		float num = f * (float)tex.width / Mathf.Abs(zero.x * 2f);
-		float num2 = (float)tex.height - f2 * (float)tex.height / Mathf.Abs(zero.y * 2f);
-		tex.SetPixel((int)num, (int)num2, new Color(255f, 255f, 255f));
-		tex.SetPixel((int)num + 1, (int)num2, new Color(255f, 255f, 255f));
-		tex.SetPixel((int)num, (int)num2 + 1, new Color(255f, 255f, 255f));
-		tex.SetPixel((int)num + 1, (int)num2 + 1, new Color(255f, 255f, 255f));
+		float dx = Mathf.Abs(zero.x - pos.x);
+		float dy = Mathf.Abs(zero.y - pos.y);
+		float x = dx * tex.width / Mathf.Abs(zero.x * 2f);
+		float y = tex.height - dy * tex.height / Mathf.Abs(zero.y * 2f);
+		tex.SetPixel((int)x, (int)y, new Color(255f, 255f, 255f));
+		tex.SetPixel((int)x + 1, (int)y, new Color(255f, 255f, 255f));
+		tex.SetPixel((int)x, (int)y + 1, new Color(255f, 255f, 255f));
+		tex.SetPixel((int)x + 1, (int)y + 1, new Color(255f, 255f, 255f));
 		tex.Apply();
 	}
 

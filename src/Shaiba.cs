@@ -32,9 +32,9 @@ public class Shaiba : MonoBehaviour
 
             if (Session.GetTryMove() && !Config.isMotion)
             {
-                ISFSObject go = new SFSObject();
-                go.PutUtfString("CMD", "ShaibaToLerp");
-                Net.AddSystemData(go);
+                ISFSObject package = new SFSObject();
+                package.PutUtfString("CMD", "ShaibaToLerp");
+                Net.AddSystemData(package);
             }
         }
     }
@@ -98,7 +98,7 @@ public class Shaiba : MonoBehaviour
             volume = 1;
         }
 
-        float soundPower = (volume * 0.7f) / 1;
+        float soundPower = volume * 0.7f;
 
         if (collision.collider.tag == "Player")
         {

@@ -51,7 +51,7 @@ public class Sound : MonoBehaviour
 
     public void PlaySound2D(string name, AudioClip clip, float volume = 0.5f, bool loop = false, bool randomSpeed = false)
     {
-        AudioSource aus = new GameObject(name).AddComponent<AudioSource>().GetComponent<AudioSource>();
+        AudioSource aus = new GameObject(name).AddComponent<AudioSource>();
 
         aus.volume = volume;
         aus.clip = clip;
@@ -77,7 +77,7 @@ public class Sound : MonoBehaviour
     /// </summary>
     public static void PlaySound2DPoint(string name, AudioClip clip, float volume = 0.5f, bool loop = false, bool randomSpeed = false)
     {
-        AudioSource aus = new GameObject(name).AddComponent<AudioSource>().GetComponent<AudioSource>();
+        AudioSource aus = new GameObject(name).AddComponent<AudioSource>();
 
 		aus.gameObject.AddComponent<PlayAtPoint>().nameSound = name;
 

@@ -25,14 +25,11 @@ public class TextShadow3D : MonoBehaviour {
 	void Update () {
 		transform.position = transform.parent.transform.position + new Vector3(0,offsetY);
 		if(isY){
-			float r = 0;
-			float _a = transform.position.x*m;
-			r = _a;
-			radius = r;
+			radius = transform.position.x*m;
 			// Same offset rule as Pseudo3D. With m=8 and d=4, x=0 puts the shadow 0.25 below the
 			// parent.
-			Vector2 newP = Angle2Vector(180+radius,0)/d;
-			transform.position = transform.parent.transform.position + new Vector3(newP.x,newP.y);	
+			Vector2 offset = Angle2Vector(180+radius,0)/d;
+			transform.position = transform.parent.transform.position + new Vector3(offset.x,offset.y);	
 			transform.rotation = Quaternion.identity ;
 		}
 
@@ -63,8 +60,6 @@ public class TextShadow3D : MonoBehaviour {
 			y = Mathf.Sin(angle*Mathf.Deg2Rad);
 		}
 		
-		Vector2 new_angle = new Vector2(x, y);
-		
-		return new_angle;
+		return new Vector2(x, y);
 	}
 }
