@@ -26,19 +26,19 @@ public class EnergyTab: MonoBehaviour
             Timer.timer timer = Timer.Instance.GetTimer(nameTimer + "_" + a);
             if (timer != null)
             {
-                int s = timer.GetSeconds();
+                int seconds = timer.GetSeconds();
                 // Under an hour the countdown shows mm:ss, and from an hour up hh:mm:ss, so 3725
                 // seconds shows as 01:02:05.
-                if (s < 3600)
+                if (seconds < 3600)
                 {
-                    time.text = System.TimeSpan.FromSeconds(s).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(s).Seconds.ToString("00");
+                    time.text = System.TimeSpan.FromSeconds(seconds).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(seconds).Seconds.ToString("00");
                 }
                 else
                 {
-                    time.text = System.TimeSpan.FromSeconds(s).Hours.ToString("00") +
-                    ":" + System.TimeSpan.FromSeconds(s).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(s).Seconds.ToString("00");
+                    time.text = System.TimeSpan.FromSeconds(seconds).Hours.ToString("00") +
+                    ":" + System.TimeSpan.FromSeconds(seconds).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(seconds).Seconds.ToString("00");
                 }
-                if(s<=0){
+                if(seconds<=0){
                 
                     time.text=string.Empty;
                 }

@@ -80,18 +80,18 @@ public class FortuneSpin : MonoBehaviour {
 		{	
 			spinNum = 0;
 			int random = Random.Range(0,100);
-			var l = new List<bonus>();
+			var candidates = new List<bonus>();
 			foreach(var item in bonuses)
 			{
 				// A bonus can be drawn only when its randomLuck is at most the roll of 0–99, so
-				// higher randomLuck values are drawn less often. l is never empty only if some
+				// higher randomLuck values are drawn less often. candidates is never empty only if some
 				// bonus has randomLuck 0.
 				if(item.randomLuck<=random)
-					l.Add(item);
+					candidates.Add(item);
 			}
 
-			var rand =  Random.Range(0,l.Count);
-			spinNum = l[rand].id;
+			var index =  Random.Range(0,candidates.Count);
+			spinNum = candidates[index].id;
 			currentAngle = curSpinNum*angleRange + angleRange / 2+offset;
 			oldSpinAngle = currentAngle;
 			// A random offset inside the middle third of the sector keeps the stop point off the

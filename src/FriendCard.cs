@@ -46,8 +46,8 @@ public class FriendCard : MonoBehaviour
         Destroy(gameObject);
     }
 
-    public void SetRemove(bool param)
+    public void SetRemove(bool show)
     {
-        RemoveObject.SetActive(param);
+        RemoveObject.SetActive(show);
     }
 }

@@ -12,7 +12,7 @@ using System;
 /// </summary>
 public  static class Loc {
 
-	private static s_loc l;
+	private static s_loc entry;
 	
 
 	private static Dictionary<string, s_loc> localization;
@@ -74,14 +74,14 @@ public  static class Loc {
 				string rus = reader.GetAttribute ("rus");
 				string en = reader.GetAttribute ("en");
 				
-				l.id = id;
+				entry.id = id;
 				// Attributes hold a literal backslash-n, which is turned into a real line break
 				// here.
-				l.rus_st = rus.Replace("\\n","\n");
-				l.eng_st = en.Replace("\\n","\n"); 
+				entry.rus_st = rus.Replace("\\n","\n");
+				entry.eng_st = en.Replace("\\n","\n"); 
 				
 				// Add throws on a duplicate id, which stops loading at that entry.
-				localization.Add (id, l);
+				localization.Add (id, entry);
 			}
 			isLoad = true;
 		}
@@ -93,7 +93,7 @@ public  static class Loc {
 	{
 		if(!isLoad) load_localization();
 
-		string lang = string.Empty;
+		string text = string.Empty;
 
 		// An unknown id is returned wrapped, e.g. "-|menu_play|-", so it shows on screen instead
 		// of throwing.
@@ -106,25 +106,23 @@ public  static class Loc {
 		case SystemLanguage.Belarusian:
 		case SystemLanguage.Russian:
 		case SystemLanguage.Ukrainian:{
-			s_loc _l2 = localization [id];
-			lang = _l2.rus_st;
+			text = localization [id].rus_st;
 				}
 			break;
 
 		case SystemLanguage.English: {
-			s_loc _l2 = localization [id];
-			lang = _l2.eng_st;
+			text = localization [id].eng_st;
 			}
 			break;
 		
 		default:
-			lang = localization [id].eng_st;
+			text = localization [id].eng_st;
 			break;
 		}
 
 		
 		
-		return lang;
+		return text;
 	}
 	
 	/// <summary>
@@ -135,30 +133,28 @@ public  static class Loc {
 	{
 		if(!isLoad) load_localization();
 		
-		string lang = string.Empty;
+		string text = string.Empty;
 		
 		switch (language) {
 			
 		case SystemLanguage.Russian: {
-			s_loc _l2 = localization [id];
-			lang = _l2.rus_st;
+			text = localization [id].rus_st;
 			}
 			break;
 			
 		case SystemLanguage.English: {
-			s_loc _l2 = localization [id];
-			lang = _l2.eng_st;
+			text = localization [id].eng_st;
 			}
 			break;
 			
 		default:
-			lang = localization [id].eng_st;
+			text = localization [id].eng_st;
 			break;
 		}
 		
 		
 		
-		return lang;
+		return text;
 	}
 	
 	

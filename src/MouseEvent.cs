@@ -35,14 +35,14 @@ public class MouseEvent : MonoBehaviour
     void Update()
     {
         Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        RaycastHit2D[] cast = Physics2D.RaycastAll(pos, Vector3.forward);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(pos, Vector3.forward);
         // All flags are cleared first, and hits set them again. Colliders left false after the
         // raycast get an exit event.
         foreach (var col in new List<Collider2D>(colliders.Keys))
         {
             colliders[col] = false;
         }
-        foreach (var hit in cast)
+        foreach (var hit in hits)
         {
             if (hit.collider != null)
             {

@@ -80,50 +80,50 @@ public class NetObject : MonoBehaviour {
 		// the physics at any time.
 		if (Session.CurrentPlayer == Player.eType.Player1 && Session.IsOnlineMode() && !isNotSync)
 		{
-            SFSObject obj = new SFSObject();
+            SFSObject package = new SFSObject();
 
-			obj.PutUtfString("CMD", "UpdateTransform");
+			package.PutUtfString("CMD", "UpdateTransform");
 
-			obj.PutBool("isRigidbody", isRigidbody);
+			package.PutBool("isRigidbody", isRigidbody);
 			if (isRigidbody)
 			{
-				obj.PutFloat("Vel_X", rig.velocity.x);
-				obj.PutFloat("Vel_Y", rig.velocity.y);
+				package.PutFloat("Vel_X", rig.velocity.x);
+				package.PutFloat("Vel_Y", rig.velocity.y);
 			}
 
 			if(isGlobalTransform)
 			{
-				obj.PutFloat("Pos_X", this.obj.transform.position.x);
-				obj.PutFloat("Pos_Y", this.obj.transform.position.y);
+				package.PutFloat("Pos_X", this.obj.transform.position.x);
+				package.PutFloat("Pos_Y", this.obj.transform.position.y);
 			}else
 			{
-				obj.PutFloat("Pos_X", this.obj.transform.localPosition.x);
-				obj.PutFloat("Pos_Y", this.obj.transform.localPosition.y);
+				package.PutFloat("Pos_X", this.obj.transform.localPosition.x);
+				package.PutFloat("Pos_Y", this.obj.transform.localPosition.y);
 			}
 
-			obj.PutBool("isRotate", isRotate);
+			package.PutBool("isRotate", isRotate);
 			if (isRotate)
 			{
 				// Rotation is sent as Euler z in degrees; the receiver rebuilds the quaternion
 				// from this one angle.
-				obj.PutFloat("Rot_Z", this.obj.transform.rotation.eulerAngles.z);
+				package.PutFloat("Rot_Z", this.obj.transform.rotation.eulerAngles.z);
 			}
 
-			obj.PutBool("isScaleLerp", isScaleLerp);
+			package.PutBool("isScaleLerp", isScaleLerp);
 			if(isScaleLerp)
 			{
-                obj.PutFloat("Scale_X", this.obj.transform.localScale.x);
-				obj.PutFloat("Scale_Y", this.obj.transform.localScale.y);
-				obj.PutFloat("Scale_Z", this.obj.transform.localScale.z);
+                package.PutFloat("Scale_X", this.obj.transform.localScale.x);
+				package.PutFloat("Scale_Y", this.obj.transform.localScale.y);
+				package.PutFloat("Scale_Z", this.obj.transform.localScale.z);
 			}
 
-			obj.PutBool("isWake", isWake);
+			package.PutBool("isWake", isWake);
 			if(isWake)
 			{
-				obj.PutBool("isWakeObj", wakeObj.gameObject.activeSelf);
+				package.PutBool("isWakeObj", wakeObj.gameObject.activeSelf);
 			}
 
-            Net.AddData(SendID, obj);
+            Net.AddData(SendID, package);
 		}
 	}
 
@@ -234,9 +234,9 @@ public class NetObject : MonoBehaviour {
 
 						if(act.package.GetBool("isWake"))
 						{
-							bool isWake = act.package.GetBool("isWakeObj");
+							bool isWakeObj = act.package.GetBool("isWakeObj");
 
-							wakeObj.SetActive( isWake );
+							wakeObj.SetActive( isWakeObj );
 						}
 					}
 
@@ -319,7 +319,7 @@ public class NetObject : MonoBehaviour {
 			Net.instance.OnObjectMessage -= AddAction;
 	}
 
-	void OnCollisionEnter2D(Collision2D obj)
+	void OnCollisionEnter2D(Collision2D collision)
 	{
 		Sync();
 	}
@@ -334,13 +334,13 @@ public class NetObject : MonoBehaviour {
 			{
 				// Interpolation fraction: 0 when a packet has just arrived, 1 once a full interval
 				// has elapsed; values above 1 are not clamped here.
-				float offset = 1f - (lerpRotTimeNew - Time.time) / (1f / sentRate);
+				float offsetTime = 1f - (lerpRotTimeNew - Time.time) / (1f / sentRate);
 
 		    	// A target still all zero (z and w) is treated as no packet received yet, which
 		    	// leaves rotation untouched.
 		    	if(lerpRotQuartNew.z != 0f || lerpRotQuartNew.w != 0f)
 				{
-					Quaternion rot = Quaternion.Lerp(lerpRotQuartOld, lerpRotQuartNew, offset);
+					Quaternion rot = Quaternion.Lerp(lerpRotQuartOld, lerpRotQuartNew, offsetTime);
 
 					// NaN components are skipped so a degenerate lerp never reaches the transform.
 					if(!float.IsNaN(rot.x) && !float.IsNaN(rot.y) && !float.IsNaN(rot.z) && !float.IsNaN(rot.w))
@@ -352,8 +352,8 @@ public class NetObject : MonoBehaviour {
 					{
 						// Keeps the object at offsetRotation distance from its parent, along the
 						// direction its rotation faces (z plus 90 degrees).
-						Vector2 r = Tools.Angle2Vector( rot.eulerAngles.z + 90,  1) * offsetRotation;
-						obj.transform.position = new Vector2(transform.parent.transform.position.x + r.x, transform.parent.transform.position.y + r.y);
+						Vector2 offsetVector = Tools.Angle2Vector( rot.eulerAngles.z + 90,  1) * offsetRotation;
+						obj.transform.position = new Vector2(transform.parent.transform.position.x + offsetVector.x, transform.parent.transform.position.y + offsetVector.y);
 					}
 				}
 			}
@@ -382,9 +382,9 @@ public class NetObject : MonoBehaviour {
 			if(isScaleLerp)
 			{
 				float offsetTime = 1f - (lerpScaleTimeNew - Time.time) / (1f / sentRate);
-				Vector3 pos = Vector3.Lerp(lerpScaleOld, lerpScaleNew, offsetTime);
+				Vector3 scale = Vector3.Lerp(lerpScaleOld, lerpScaleNew, offsetTime);
 
-				obj.transform.localScale = new Vector3(pos.x, pos.y, pos.z);
+				obj.transform.localScale = scale;
 			}
 
             

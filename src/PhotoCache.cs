@@ -89,20 +89,20 @@ public static class PhotoCache
             if (!Query.Contains(login))//Если запроса на содани нет
             {
                 Query.Add(login);
-                ImageWWW r = new GameObject("ImageWWW: " + login).AddComponent<ImageWWW>().GetComponent<ImageWWW>();
-                r.login = login;
-                r.sprite = Sprite2Change;
-                r.start(size, action);
+                ImageWWW loader = new GameObject("ImageWWW: " + login).AddComponent<ImageWWW>();
+                loader.login = login;
+                loader.sprite = Sprite2Change;
+                loader.start(size, action);
             }
         }
         else//Если фото найдено в кеше
         {
             // A cache hit still goes through a new ImageWWW object, so the target gets its own
             // sprite built from the cached texture.
-            ImageWWW r = new GameObject("ImageWWW: " + login).AddComponent<ImageWWW>().GetComponent<ImageWWW>();
-            r.login = login;
-            r.sprite = Sprite2Change;
-            r.start(Photos[login], size, action);
+            ImageWWW loader = new GameObject("ImageWWW: " + login).AddComponent<ImageWWW>();
+            loader.login = login;
+            loader.sprite = Sprite2Change;
+            loader.start(Photos[login], size, action);
         }
     }
 

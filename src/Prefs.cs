@@ -24,8 +24,7 @@ public class Prefs : MonoBehaviour {
 			if(Instance_ == null){
 				
 				GameObject go = new GameObject("Prefs");
-				var script = go.AddComponent<Prefs>();
-				Instance_ = go.GetComponent<Prefs>();
+				Instance_ = go.AddComponent<Prefs>();
 			}
 			return Instance_;
 		}
@@ -64,8 +63,8 @@ public class Prefs : MonoBehaviour {
 			
 			// The whole queue is rewritten on every change, as an XML list of JSON strings.
 			prefsJsons.Clear ();
-			foreach (SFSObject sO in prefs) {
-				prefsJsons.Add(sO.ToJson ());
+			foreach (SFSObject record in prefs) {
+				prefsJsons.Add(record.ToJson ());
 			}
 			
 			xmlSerializer.Serialize (textWriter, prefsJsons);
@@ -76,9 +75,9 @@ public class Prefs : MonoBehaviour {
 	public void RemovePref(int id){
 		lock (prefs) {
 			SFSObject data = null;
-			foreach (SFSObject sO in prefs) {
-				if(sO.GetInt("id") == id){
-					data = sO;
+			foreach (SFSObject record in prefs) {
+				if(record.GetInt("id") == id){
+					data = record;
 					break;
 				}
 			}
@@ -94,8 +93,8 @@ public class Prefs : MonoBehaviour {
 				StringWriter textWriter = new StringWriter ();
 				
 				prefsJsons.Clear ();
-				foreach (SFSObject sO in prefs) {
-					prefsJsons.Add(sO.ToJson ());
+				foreach (SFSObject record in prefs) {
+					prefsJsons.Add(record.ToJson ());
 				}
 				
 				xmlSerializer.Serialize (textWriter, prefsJsons);
@@ -112,18 +111,18 @@ public class Prefs : MonoBehaviour {
 		// The counter resumes from the stored value, so record ids keep rising across sessions.
 		id = GetInt ("idPref");
 		prefs = new List<SFSObject> ();
-		string p = GetString ("PrefsList");
-		if (p.Length > 0) {
+		string savedList = GetString ("PrefsList");
+		if (savedList.Length > 0) {
 			XmlSerializer xmlSerializer = new XmlSerializer (typeof(List<string>));
 			
-			XmlTextReader reader = new XmlTextReader (new System.IO.StringReader (p));
+			XmlTextReader reader = new XmlTextReader (new System.IO.StringReader (savedList));
 			reader.XmlResolver = null;
 			
-			List<string>ps = (List<string>)xmlSerializer.Deserialize (reader);
+			List<string>jsons = (List<string>)xmlSerializer.Deserialize (reader);
 			
 
-			foreach (string s in ps) {
-				prefs.Add(SFSObject.NewFromJsonData (s) as SFSObject);
+			foreach (string json in jsons) {
+				prefs.Add(SFSObject.NewFromJsonData (json) as SFSObject);
 			}
 		}
 

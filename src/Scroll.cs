@@ -10,7 +10,7 @@ public class Scroll : MonoBehaviour {
 	public float maxSeekX;
 	public float minSeekX;
 	public float SelectX;
-	float posX;
+	float deltaX;
 	public float minTouchY;
 	public float maxTouchY;
 
@@ -52,33 +52,32 @@ public class Scroll : MonoBehaviour {
 
 	float OrthographicWidth() {
 		float orthographicSize = Camera.main.orthographicSize;
-		float aspectRatio = (float)Screen.width / (float)Screen.height;
-		float orthographicWidth = orthographicSize * aspectRatio;
-		return orthographicWidth;
+		float aspectRatio = (float)Screen.width / Screen.height;
+		return orthographicSize * aspectRatio;
 	}
 
 
 	void Update () {
 		if (Input.GetMouseButtonDown(0)){
-			float localY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
+			float worldY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
 			// Presses outside the world-y band between minTouchY and maxTouchY are ignored.
-			if (localY > minTouchY && localY < maxTouchY)
+			if (worldY > minTouchY && worldY < maxTouchY)
 				SelectX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 		}
 
 		if (Input.GetMouseButton(0)){
-			float localY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
-			if (localY > minTouchY && localY < maxTouchY){
-				// posX is this frame's drag delta. After release it shrinks by 1/1.05 each frame,
+			float worldY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y;
+			if (worldY > minTouchY && worldY < maxTouchY){
+				// deltaX is this frame's drag delta. After release it shrinks by 1/1.05 each frame,
 				// giving inertia.
-				posX = SelectX - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+				deltaX = SelectX - Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 				SelectX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 			}
 		}
 
-		if (Mathf.Abs(posX) >= 0){
-			seekX += posX;
-			posX = posX/1.05f;
+		if (Mathf.Abs(deltaX) >= 0){
+			seekX += deltaX;
+			deltaX = deltaX/1.05f;
 
 			if (seekX > maxSeekX){
 				seekX = maxSeekX;

@@ -244,28 +244,28 @@ public class Session : MonoBehaviour {
 
 	public static bool GetTryTouch()
 	{
-		bool isMove = false;
+		bool canTouch = false;
 
 		if( isStartGame && !isEndGame )
 		{
 			// Training accepts touch only on Player1's turn, while moves are allowed on any turn.
 			if(InstanceType == Session.eType.trening)
 			{
-				if(CurrentPlayer == Player.eType.Player1) isMove = true;
+				if(CurrentPlayer == Player.eType.Player1) canTouch = true;
 			}
 
 			if(InstanceType == Session.eType.vs2players || InstanceType == Session.eType.tutorial)
 			{
-				isMove = true;
+				canTouch = true;
 			}
 
 			if(InstanceType == Session.eType.invite || InstanceType == Session.eType.blitz)
 			{
-                if (CurrentPlayer == Player.eType.Player1) isMove = true;
+                if (CurrentPlayer == Player.eType.Player1) canTouch = true;
             }
 		}
 
-		return isMove;
+		return canTouch;
 	}
 
 	public static bool GetTryMove(Player.eType curPlayer)

@@ -80,58 +80,58 @@ public class SkinCache : MonoBehaviour
     {
         result result = new result();
 
-        int intRand = Random.Range(0, 10);
+        int roll = Random.Range(0, 10);
 
-        if(intRand < 7)
+        if(roll < 7)
         {
-            List<result> allLock = new List<result>();
+            List<result> lockedSkins = new List<result>();
             int count = SkinsFlags.Length;
             for (int i = 0; i < count; i++)
             {
                 if (Prefs.GetInt("buyTeam_" + NamesFlags[i]) == 0)
                 {
-                    allLock.Add(new result { spr = SkinsFlags[i], name = NamesFlags[i] });
+                    lockedSkins.Add(new result { spr = SkinsFlags[i], name = NamesFlags[i] });
                 }
             }
 
             // When every skin in the group is owned, any skin from that group is returned. An
             // empty sprite array would make the index out of range here.
-            if (allLock.Count == 0)
+            if (lockedSkins.Count == 0)
             {
-                int newInt = Random.Range(0, SkinsFlags.Length);
+                int index = Random.Range(0, SkinsFlags.Length);
 
-                result.spr = SkinsFlags[newInt];
-                result.name = NamesFlags[newInt];
+                result.spr = SkinsFlags[index];
+                result.name = NamesFlags[index];
             }
             else
             {
-                int newInt = Random.Range(0, allLock.Count);
-                result = allLock[newInt];
+                int index = Random.Range(0, lockedSkins.Count);
+                result = lockedSkins[index];
             }
         }
         else
         {
-            List<result> allLock = new List<result>();
+            List<result> lockedSkins = new List<result>();
             int count = SkinsPremium.Length;
             for (int i = 0; i < count; i++)
             {
                 if (Prefs.GetInt("buyTeam_" + NamesPremium[i]) == 0)
                 {
-                    allLock.Add(new result { spr = SkinsPremium[i], name = NamesPremium[i] });
+                    lockedSkins.Add(new result { spr = SkinsPremium[i], name = NamesPremium[i] });
                 }
             }
 
-            if (allLock.Count == 0)
+            if (lockedSkins.Count == 0)
             {
-                int newInt = Random.Range(0, SkinsPremium.Length);
+                int index = Random.Range(0, SkinsPremium.Length);
 
-                result.spr = SkinsPremium[newInt];
-                result.name = NamesPremium[newInt];
+                result.spr = SkinsPremium[index];
+                result.name = NamesPremium[index];
             }
             else
             {
-                int newInt = Random.Range(0, allLock.Count);
-                result = allLock[newInt];
+                int index = Random.Range(0, lockedSkins.Count);
+                result = lockedSkins[index];
             }
         }
 

@@ -15,7 +15,7 @@ public static class Tools
 	/// </summary>
 	public static long GetMilliSeconds()
 	{
-		return (long)((double)Time.time * 1000.0);
+		return (long)(Time.time * 1000.0);
 	}
 
 	public static Sprite CreateSprite(byte[] png, string name)

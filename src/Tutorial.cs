@@ -56,20 +56,20 @@ public class Tutorial : MonoBehaviour
 
     void Update()
     {
-        bool isFind = false;
+        bool isMoving = false;
         // A body counts as moving while either velocity part is above 0.01, so straight
         // horizontal or vertical motion counts too.
-        foreach(var v in rigs)
+        foreach(var body in rigs)
         {
-            if(Mathf.Abs(v.velocity.x) > 0.01f || Mathf.Abs(v.velocity.y) > 0.01f)
+            if(Mathf.Abs(body.velocity.x) > 0.01f || Mathf.Abs(body.velocity.y) > 0.01f)
             {
-                isFind = true;
+                isMoving = true;
                 Config.isMotion = true;
             }
         }
 
         // Once everything has stopped after a shot without a goal, the same step is set up again.
-        if(!isFind && Config.isMotion && !isGoal)
+        if(!isMoving && Config.isMotion && !isGoal)
         {
             player.Deselect();
             SetShoot();
@@ -81,7 +81,7 @@ public class Tutorial : MonoBehaviour
         }
 
         // After 10 seconds without a touch the hint is shown again and the step is reset.
-        if(!isShow && !isFind && !Input.GetMouseButton(0))
+        if(!isShow && !isMoving && !Input.GetMouseButton(0))
         {
             if(Time.time > toTimeHint)
             {
@@ -96,7 +96,7 @@ public class Tutorial : MonoBehaviour
             hand.gameObject.SetActive(false);
         }
 
-        if(isFind)
+        if(isMoving)
         {
             isShow = false;
             hand.gameObject.SetActive(false);

@@ -29,11 +29,11 @@ public static class Users
             if(Name == "Player_1_Init")
             {
                 this.Name = "Player 1";
-                string t = Prefs.GetString("selectedTeam");
-                int a = Prefs.GetInt("selectedTeamAim");
-                int s = Prefs.GetInt("selectedTeamTime");
-                int f = Prefs.GetInt("selectedTeamForce");
-                Team = new Team(t, a, s, f);
+                string teamName = Prefs.GetString("selectedTeam");
+                int aim = Prefs.GetInt("selectedTeamAim");
+                int time = Prefs.GetInt("selectedTeamTime");
+                int force = Prefs.GetInt("selectedTeamForce");
+                Team = new Team(teamName, aim, time, force);
             }
 
             OnEditUser();

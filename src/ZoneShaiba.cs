@@ -36,37 +36,37 @@ public class ZoneShaiba : MonoBehaviour
     /// </summary>
     public bool IsShaibaInZone()
     {
-        bool p = false;
-        bool b = false;
-        bool s = false;
-        bool ps = false;
+        bool isPlayerNear = false;
+        bool isBlocked = false;
+        bool hasShaiba = false;
+        bool isInZone = false;
         foreach (Collider2D c in colliders)
         {
             if (c.tag == "Border" || c.tag == "Vorota1" || c.tag == "Vorota2")
             {
-                b = true;
+                isBlocked = true;
             }
         }
-        if (!b)
+        if (!isBlocked)
         {
             foreach (Collider2D c in colliders)
             {
                 if (c.tag == "Player" && Vector2.Distance(transform.position, c.transform.position) < 1.4f)
                 {
-                    p = true;
+                    isPlayerNear = true;
                 }
                 if (c.tag == "Shaiba")
                 {
-                    s = true;
+                    hasShaiba = true;
                 }
             }
-            if (!p && s)
+            if (!isPlayerNear && hasShaiba)
             {
-                ps = true;
+                isInZone = true;
             }
         }
 
-        return ps;
+        return isInZone;
     }
 
     /// <summary>
