@@ -74,10 +74,10 @@ public class BluePrint : MonoBehaviour {
 				int tid = int.Parse(reader.GetAttribute("id"));
 				if(tid == id)
 				{
-					int posI = int.Parse(reader.GetAttribute("pos"));
+					int index = int.Parse(reader.GetAttribute("pos"));
 					Vector2 pos = new Vector2( float.Parse(reader.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(reader.GetAttribute("y"), CultureInfo.InvariantCulture));
 					// The pos attribute must be a valid index into positions.
-					positions[posI] = pos;
+					positions[index] = pos;
 				}
 				
 			}
@@ -88,9 +88,9 @@ public class BluePrint : MonoBehaviour {
 	void Update () {
 		if (isMoveToBluePrintPosition == true) {
 			// Goes from 0 at the start to 1 after 0.5s, so the slide takes half a second.
-			float delta = 1f - (timeBluePrintPosition - Time.time) / 0.5f;		
-			if(delta <=1f){
-				transform.localPosition = Vector3.Lerp(oldBluePrintPosition,BluePrintPosition,delta);
+			float progress = 1f - (timeBluePrintPosition - Time.time) / 0.5f;		
+			if(progress <=1f){
+				transform.localPosition = Vector3.Lerp(oldBluePrintPosition,BluePrintPosition,progress);
 			}else{
 				transform.localPosition = BluePrintPosition;
 				isMoveToBluePrintPosition = false;

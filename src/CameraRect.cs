@@ -34,7 +34,7 @@ public class CameraRect : MonoBehaviour {
 
 	void SetRect()
 	{
-		float aspect = (float)Screen.width/(float)Screen.height;
+		float aspect = (float)Screen.width/Screen.height;
 		cam.rect = new Rect(0, 0, 1, 1);
 
 		// Near 16:10 the height is cut to 90%; near 4:3 to 75%; near 3:2 to 84.5%; all other

@@ -238,19 +238,19 @@ public class CardShop : MonoBehaviour
                 if (type == eType.Team)
                 {
                     Prefs.SetInt("buyTeam_" + teamConfig.Name, 1);
-                    string _dscategory = "Team";
-                    Dictionary<string, object> _dsevent = new Dictionary<string, object>();
-                    _dsevent.Add("Name", teamConfig.Name);
-                    Analytics.CustomEvent(_dscategory, _dsevent);
+                    string category = "Team";
+                    Dictionary<string, object> eventData = new Dictionary<string, object>();
+                    eventData.Add("Name", teamConfig.Name);
+                    Analytics.CustomEvent(category, eventData);
                 }
 
                 if (type == eType.Position)
                 {
                     Prefs.SetInt("buyPosition_" + positionConfig.Name, 1);
-                    string _dscategory = "Position";
-                    Dictionary<string, object> _dsevent = new Dictionary<string, object>();
-                    _dsevent.Add("Name", positionConfig.Name);
-                    Analytics.CustomEvent(_dscategory, _dsevent);
+                    string category = "Position";
+                    Dictionary<string, object> eventData = new Dictionary<string, object>();
+                    eventData.Add("Name", positionConfig.Name);
+                    Analytics.CustomEvent(category, eventData);
                 }
 
                 SetSelectable();
@@ -281,10 +281,10 @@ public class CardShop : MonoBehaviour
 
             Users.User1.Team = new Team(teamConfig.Name, teamConfig.Aim, teamConfig.Time, teamConfig.Force);
 
-            string _dscategory = "Team";
-            Dictionary<string, object> _dsevent = new Dictionary<string, object>();
-            _dsevent.Add("Name", teamConfig.Name);
-            Analytics.CustomEvent(_dscategory, _dsevent);
+            string category = "Team";
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("Name", teamConfig.Name);
+            Analytics.CustomEvent(category, eventData);
         }
 
         if (type == eType.Position)
@@ -292,10 +292,10 @@ public class CardShop : MonoBehaviour
             isSelected = true;
             Prefs.SetInt("selectedPosition", positionConfig.ID);
 
-            string _dscategory = "Position";
-            Dictionary<string, object> _dsevent = new Dictionary<string, object>();
-            _dsevent.Add("Name", positionConfig.Name);
-            Analytics.CustomEvent(_dscategory, _dsevent);
+            string category = "Position";
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("Name", positionConfig.Name);
+            Analytics.CustomEvent(category, eventData);
         }
     }
 

@@ -49,8 +49,8 @@ public class FacebookLogin : AdapterLogin {
 		GetRegistration();
 	}
 	
-	private void SPFacebook_OnUserDataRequestCompleteAction (FB_Result obj) {
-		if (obj.IsSucceeded)
+	private void SPFacebook_OnUserDataRequestCompleteAction (FB_Result result) {
+		if (result.IsSucceeded)
 			LoadInfo();
 	}
 	

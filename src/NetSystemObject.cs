@@ -87,22 +87,22 @@ public class NetSystemObject : MonoBehaviour {
 
 		if(CMD == "Init" && !isInit && isPreInit) 
 		{
-			int rd = pack.GetInt("randomNumber");
+			int otherRandomNumber = pack.GetInt("randomNumber");
 			// The higher random number starts; each side compares against the other, so exactly
 			// one of them picks Player1.
-			if(randomNumber > rd)
+			if(randomNumber > otherRandomNumber)
 			{
 				startPlayer = Player.eType.Player1;
 			}
 
-			if(randomNumber < rd)
+			if(randomNumber < otherRandomNumber)
 			{
 				startPlayer = Player.eType.Player2;
 			}
 
 			// On a tie both sides reroll, and the next Init retry carries the new number; nothing
 			// is decided until the numbers differ.
-			if(randomNumber == rd)
+			if(randomNumber == otherRandomNumber)
 			{
 				randomNumber = UnityEngine.Random.Range(-10000, 10000);
 			}else
@@ -263,8 +263,8 @@ public class NetSystemObject : MonoBehaviour {
 							if(player.GetComponent<NetObject>().ReciveID == id)
 							{
 								player.isFoul = 3;
-								string parkinId = pack.GetUtfString("ParkinID");
-								ParkingFines.Instance.Parking(player, parkinId);
+								string parkingId = pack.GetUtfString("ParkinID");
+								ParkingFines.Instance.Parking(player, parkingId);
 							}
 						}
 					}

@@ -168,20 +168,20 @@ public static class Stats
     {
         int result = 0;
 
-        int pref = 0;
+        int points = 0;
         int next = 50;
 
         while (true)
         {
-            pref++;
+            points++;
 
-            if (pref >= next)
+            if (points >= next)
             {
                 result++;
                 next += ((result * 10) + 50);
             }
 
-            if (pref >= exp)
+            if (points >= exp)
             {
                 break;
             }
@@ -193,32 +193,28 @@ public static class Stats
     //Получить следующую экспу из текущей
     public static int GetNextExp(int exp)
     {
-        int result = 0;
-
-        int pref = 0;
+        int points = 0;
         int next = 50;
 
-        int res = 0;
+        int lvl = 0;
 
         while (true)
         {
-            pref++;
+            points++;
 
-            if (pref >= next)
+            if (points >= next)
             {
-                res++;
-                next += ((res * 10) + 50);
+                lvl++;
+                next += ((lvl * 10) + 50);
             }
 
-            if (pref >= exp)
+            if (points >= exp)
             {
                 break;
             }
         }
 
-        result = next;
-
-        return result;
+        return next;
     }
 
     //Получить экспу из левела
@@ -226,29 +222,29 @@ public static class Stats
     {
         int result = 0;
 
-        int pref = 0;
+        int points = 0;
         int next = 50;
 
-        int res = 0;
-        if (level > res)
+        int lvl = 0;
+        if (level > lvl)
         {
             while (true)
             {
-                pref++;
+                points++;
 
-                if (pref >= next)
+                if (points >= next)
                 {
-                    res++;
-                    next += ((res * 10) + 50);
+                    lvl++;
+                    next += ((lvl * 10) + 50);
                 }
 
-                if (res >= level)
+                if (lvl >= level)
                 {
                     break;
                 }
             }
 
-            result = pref;
+            result = points;
         }
 
         return result;
@@ -259,24 +255,16 @@ public static class Stats
     /// </summary>
     public static int GetLevelExpFromTotalExp(int exp)
     {
-        int result = 0;
-
         int level = GetLevelFromExp(exp);
-        int exp1 = GetExpFromLevel(level + 1);
-        int exp2 = GetExpFromLevel(level);
+        int nextLevelStart = GetExpFromLevel(level + 1);
+        int levelStart = GetExpFromLevel(level);
 
-        result = exp1 - exp2;
-
-        return result;
+        return nextLevelStart - levelStart;
     }
 
     public static int GetCurrentExpFromExp(int exp)
     {
-        int result = 0;
-
-        result = exp - GetExpFromLevel(GetLevelFromExp(exp));
-
-        return result;
+        return exp - GetExpFromLevel(GetLevelFromExp(exp));
     }
 
     /// <summary>
@@ -284,11 +272,7 @@ public static class Stats
     /// </summary>
     public static float GetFloatLevel()
     {
-        float result = 0;
-
-        result = (float)GetCurrentExpFromExp(totalExp) / (float)GetLevelExpFromTotalExp(totalExp);
-
-        return result;
+        return (float)GetCurrentExpFromExp(totalExp) / GetLevelExpFromTotalExp(totalExp);
     }
 
     public static void ReloadStats()

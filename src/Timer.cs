@@ -95,11 +95,11 @@ public class Timer : MonoBehaviour {
 
 	void LoadList() { 
 		lock (timers) { 
-			string s = PlayerPrefs.GetString("TimersListBinary");
-			if (s.Length > 0) {
+			string savedList = PlayerPrefs.GetString("TimersListBinary");
+			if (savedList.Length > 0) {
 				XmlSerializer xmlSerializer = new XmlSerializer (typeof(List<timer>));
 				
-				XmlTextReader reader = new XmlTextReader (new System.IO.StringReader (s));
+				XmlTextReader reader = new XmlTextReader (new System.IO.StringReader (savedList));
 				reader.XmlResolver = null;
 
 				timers = xmlSerializer.Deserialize (reader) as List<timer>;
@@ -122,13 +122,13 @@ public class Timer : MonoBehaviour {
 		}
 	}
 
-	private double timerSeconds = 0;
+	private double nextCheckTime = 0;
 
 	// Update is called once per frame
 	void Update () {
 		// Times are seconds from local DateTime.Now ticks, so clock changes shift them. Expiry
 		// checks run at most every 0.5 seconds.
-		if (timerSeconds <= TimeSpan.FromTicks (DateTime.Now.Ticks).TotalSeconds) {
+		if (nextCheckTime <= TimeSpan.FromTicks (DateTime.Now.Ticks).TotalSeconds) {
 			if(init){
 				lock(timers){
 					foreach (timer t in timers) {
@@ -138,7 +138,7 @@ public class Timer : MonoBehaviour {
 						}
 					}
 
-					timerSeconds = TimeSpan.FromTicks (DateTime.Now.Ticks).TotalSeconds + 0.5f;
+					nextCheckTime = TimeSpan.FromTicks (DateTime.Now.Ticks).TotalSeconds + 0.5f;
 				}
 
 			}
